@@ -1,0 +1,11 @@
+using UnityEngine;
+using DragonBones;
+
+namespace WelvoNix {
+    /// <summary>
+    /// Empty component.
+    /// </summary>
+    public class AnimaEvents : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,115 @@
+using UnityEngine;
+using System.Collections;
+using BranoNex;
+using ARPG;
+using DG.Tweening;
+
+namespace WelvoNix
+{
+    public class NumSoldier4: NumSoldierBase
+    {
+        private bool b_death = true;
+
+        /// <summary>
+        /// Soldier "4". Same flow as the other walkers: the sound plays 0.6s into the attack, then
+        /// ToStand waits the rest of the clip.
+        /// </summary>
+        public override IEnumerator attack()
+        {
+            if (transform.position.x < 0)
+            {
+                transform.SetLocalScaleX(-1);
+            }
+            CurArmature.animation.Play("4attack");
+            // Waits a frame after Play before lastAnimationState is read for the attack length.
+            yield return null;
+            yield return new WaitForSeconds(0.6f);
+            AudioManager.GetInstance().Play(AudioManager.AudioType.sound, attackaudio);
+            // For example, a 1.5s clip leaves 0.9s before the stand pose.
+            StartCoroutine(ToStand(CurArmature.animation.lastAnimationState.totalTime - 0.6f));
+        }
+
+        public override IEnumerator Death()
+        {
+            AudioManager.GetInstance().Play(AudioManager.AudioType.sound, NumSoliderDeath);
+            // Plays the death clip once. b_death is cleared only after the full clip, so Exit
+            // hides the body.
+            CurArmature.animation.Play("4death", 1);
+            yield return new WaitForSeconds(CurArmature.animation.lastAnimationState.totalTime);
+            b_death = false;
+        }
+
+        public override IEnumerator Exit()
+        {
+            // Alive: walk to x = ±8 at _Speed+2. Dead: wait 0.5s, then deactivate.
+            if (b_death)
+            {
+                if (transform.position.x < 0)
+                {
+                    transform.SetLocalScaleX(1);
+                    CurArmature.animation.Play("4walk");
+                    yield return null;
+                    yield return transform.MoveTo(new Vector3(-8, -5), _Speed+2, false);
+                }
+                else
+                {
+                    transform.SetLocalScaleX(-1);
+                    CurArmature.animation.Play("4walk");
+                    yield return null;
+                    yield return transform.MoveTo(new Vector3(8, -5), _Speed+2, false);
+                    // Restores the default facing after the right-side exit.
+                    transform.SetLocalScaleX(1);
+                }
+                CurArmature.animation.Play("4stand");
+            }
+            else
+            {
+                yield return new WaitForSeconds(0.5f);
+                gameObject.SetActive(false);
+            }
+            // Reset on both paths so a reused soldier starts alive.
+            b_death = true;
+        }
+
+        public override IEnumerator Show(Vector3 destpos)
+        {
+            // Reactivates a soldier that was hidden after dying.
+            if (!gameObject.activeSelf)
+            {
+                gameObject.SetActive(true);
+            }
+            
+            if (destpos.x < 0)
+            {
+                transform.SetLocalScaleX(-1);
+            }
+            else
+            {
+                transform.SetLocalScaleX(1);
+            }
+            CurArmature.animation.Play("4walk");
+            yield return null;
+            yield return transform.MoveTo(destpos, _Speed, false);
+            // On arrival the scale always returns to 1.
+            transform.SetLocalScaleX(1);
+            CurArmature.animation.Play("4stand");
+        }
+
+        public override IEnumerator ToStand(float time)
+        {
+            yield return new WaitForSeconds(time);
+            CurArmature.animation.Play("4stand");
+        }
+
+        void Start()
+        {
+            SetOrderLayer();
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+
+        }
+    }
+}

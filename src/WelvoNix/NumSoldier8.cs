@@ -1,0 +1,114 @@
+using UnityEngine;
+using System.Collections;
+using BranoNex;
+using ARPG;
+using DG.Tweening;
+
+namespace WelvoNix
+{
+    public class NumSoldier8: NumSoldierBase
+    {
+        private bool b_death = true;
+
+        /// <summary>
+        /// Soldier "8". The attack sound plays 0.5s in, and ToStand covers the remainder of the
+        /// clip.
+        /// </summary>
+        public override IEnumerator attack()
+        {
+            if (transform.position.x < 0)
+            {
+                transform.SetLocalScaleX(-1);
+            }
+            CurArmature.animation.Play("8attack");
+            // Waits a frame after Play so lastAnimationState refers to the attack clip.
+            yield return null;
+            yield return new WaitForSeconds(0.5f);
+            AudioManager.GetInstance().Play(AudioManager.AudioType.sound, attackaudio);
+            // For example, a 1.2s clip gives ToStand 0.7s.
+            StartCoroutine(ToStand(CurArmature.animation.lastAnimationState.totalTime - 0.5f));
+        }
+
+        public override IEnumerator Death()
+        {
+            AudioManager.GetInstance().Play(AudioManager.AudioType.sound, NumSoliderDeath);
+            // This class plays "death" with no number prefix, unlike its other clip names.
+            CurArmature.animation.Play("death", 1);
+            yield return new WaitForSeconds(CurArmature.animation.lastAnimationState.totalTime);
+            b_death = false;
+        }
+
+        public override IEnumerator Exit()
+        {
+            // Alive: walk to x = ±8 at _Speed+2. Dead: wait 0.5s, then deactivate.
+            if (b_death)
+            {
+                if (transform.position.x < 0)
+                {
+                    transform.SetLocalScaleX(1);
+                    CurArmature.animation.Play("8walk");
+                    yield return null;
+                    yield return transform.MoveTo(new Vector3(-8, -5), _Speed+2, false);
+                }
+                else
+                {
+                    transform.SetLocalScaleX(-1);
+                    CurArmature.animation.Play("8walk");
+                    yield return null;
+                    yield return transform.MoveTo(new Vector3(8, -5), _Speed+2, false);
+                    // Restores the default facing after the right-side exit.
+                    transform.SetLocalScaleX(1);
+                }
+                CurArmature.animation.Play("8stand");
+            }
+            else
+            {
+                yield return new WaitForSeconds(0.5f);
+                gameObject.SetActive(false);
+            }
+            // Reset on both paths so a reused soldier starts alive.
+            b_death = true;
+        }
+
+        public override IEnumerator Show(Vector3 destpos)
+        {
+            // Reactivates a soldier that was hidden after dying.
+            if (!gameObject.activeSelf)
+            {
+                gameObject.SetActive(true);
+            }
+            
+            if (destpos.x < 0)
+            {
+                transform.SetLocalScaleX(-1);
+            }
+            else
+            {
+                transform.SetLocalScaleX(1);
+            }
+            CurArmature.animation.Play("8walk");
+            yield return null;
+            yield return transform.MoveTo(destpos, _Speed, false);
+            // On arrival the scale always returns to 1.
+            transform.SetLocalScaleX(1);
+            CurArmature.animation.Play("8stand");
+        }
+
+        public override IEnumerator ToStand(float time)
+        {
+            yield return new WaitForSeconds(time);
+            CurArmature.animation.Play("8stand");
+        }
+
+        void Start()
+        {
+            SetOrderLayer();
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+
+        }
+    }
+}
