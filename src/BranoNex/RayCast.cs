@@ -3,6 +3,7 @@ using UnityEngine;
 
 namespace BranoNex
 {
+    [DefaultExecutionOrder(-100)]
     public class RayCast : MonoBehaviour
     {
         /// <summary>

@@ -19,11 +19,6 @@ public class Home : MonoBehaviour {
 	public Animator[] ButtonAnimas;
 	public AudioClip title42;
 
-	void Awake(){
-		// Reset in every Awake, so the intro branch in Start runs every time this scene loads.
-		b_first = true;	
-	}
-
 	private IEnumerator Start(){
 		AudioManager.GetInstance ().Play (AudioManager.AudioType.BGM, BGM, 0.3f);
 		if (b_first) {

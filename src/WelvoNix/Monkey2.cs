@@ -54,7 +54,7 @@ namespace WelvoNix
             curArmature.animation.Play("jump", -1);
             // Lets the armature start "jump" before the arc begins.
             yield return null;
-            yield return transform._ParabolicTo(_Handpoint.position);
+            yield return transform._ParabolicTo(_Handpoint.position, curArmature.animation.lastAnimationState.totalTime, -10f);
 
             transform.SetParent(_Handpoint);
 
@@ -91,7 +91,7 @@ namespace WelvoNix
             curArmature.animation.Play("swing", -1);
             yield return null;
 
-            yield return transform._ParabolicTo(_NextHandpoint.position);
+            yield return transform._ParabolicTo(_NextHandpoint.position, curArmature.animation.lastAnimationState.totalTime, -10f);
 
             curArmature.animation.Play("swing_after", -1);
             transform.SetParent(_NextHandpoint);
@@ -118,7 +118,7 @@ namespace WelvoNix
             curArmature.animation.Play("swing", -1);
             yield return null;
 
-            yield return transform._ParabolicTo(_NextHandpoint.position);
+            yield return transform._ParabolicTo(_NextHandpoint.position, curArmature.animation.lastAnimationState.totalTime, -10f);
 
             transform.SetParent(_NextHandpoint);
 
@@ -160,7 +160,7 @@ namespace WelvoNix
             Hand.SetActive(false);
             yield return null;
 
-            yield return transform.MoveTo(tf.position);
+            yield return transform.MoveTo(tf.position, 8f, false);
 
             curArmature.animation.Play("stand", -1);
 
