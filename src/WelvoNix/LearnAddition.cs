@@ -213,10 +213,9 @@ namespace WelvoNix
                 }
                 for (int i = 0; i < lNestEggs.transform.childCount; i++)
                 {
-                    // The same fade is started twice on one egg, once in the background and once
-                    // awaited. Only eggs at the same index are switched off in the right nest, so
-                    // the loop relies on both nests having the same child count.
-                    StartCoroutine(lNestEggs.transform.GetChild(i).GetComponent<SpriteRenderer>().SetColorAlphaTo(0, 0.4f));
+                    // The right nest's egg fades in the background while the left one's is
+                    // awaited, so the loop relies on both nests having the same child count.
+                    StartCoroutine(rNestEggs.transform.GetChild(i).GetComponent<SpriteRenderer>().SetColorAlphaTo(0, 0.4f));
                     yield return lNestEggs.transform.GetChild(i).GetComponent<SpriteRenderer>().SetColorAlphaTo(0, 0.4f);
                     lNestEggs.transform.GetChild(i).gameObject.SetActive(false);
                     rNestEggs.transform.GetChild(i).gameObject.SetActive(false);
@@ -234,9 +233,8 @@ namespace WelvoNix
                 {
                     b_view1 = true;
                 }
-                // i_bout is 0 here only if it was 0 before this round's increment, so on this path
-                // the condition does not hold.
-                if (i_bout == 0 && SaveManager.GetInstance().PermanentData.LevelLock[buttonBack.CurSceneName])
+                // i_bout was raised above, so 1 here means the first round has just ended.
+                if (i_bout == 1 && SaveManager.GetInstance().PermanentData.LevelLock[buttonBack.CurSceneName])
                 {
                     buttonSkip.AddListenerFun(ButtonSkipFuc);
                 }
@@ -329,6 +327,7 @@ namespace WelvoNix
                         SaveManager.GetInstance().SavePermanentData();
                     }
                     //跳转下一关
+                    b_view2 = true;
                     GameManager.GetInstance().IsButtonBack = false;
                     ScenarioManager.GetInstance().LoadScene(typeof(LearnSubtraction).Name);
                 }

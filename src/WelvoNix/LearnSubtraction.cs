@@ -101,8 +101,8 @@ namespace WelvoNix
         public AudioClip erroraudio2;
         public AudioClip erroraudio3;
         /// <summary>
-        /// Counts every release on a hit object this scene, not just wrong picks, and is never
-        /// reset, so after five misses no error voice plays.
+        /// Counts every release on a hit object, not just wrong picks, and a right pick resets
+        /// it, so from the sixth miss in a round no error voice plays.
         /// </summary>
         int erroraudioNum;
 
@@ -180,6 +180,7 @@ namespace WelvoNix
                     // RightName is empty between rounds, so clicks then never match.
                     if (cur_obj.name == RightName)
                     {
+                        erroraudioNum = 0;
                         b_wait = false;
                         AudioManager.GetInstance().Play(AudioManager.AudioType.sound, rightaudio);
                     }
@@ -251,6 +252,9 @@ namespace WelvoNix
                 //显示出差数
                 SquirrelPoor.sprite = NumSprites[SquirrelPoorNum];
                 SquirrelPoor.transform.parent.gameObject.SetActive(true);
+                //播放正确音效
+                AudioManager.GetInstance().Play(AudioManager.AudioType.sound, Trueaudio);
+                yield return new WaitForSeconds(Trueaudio.length);
                 //隐藏选择
                 for (int i = 0; i < SquirrelChoice.Length; i++)
                 {
@@ -490,9 +494,9 @@ namespace WelvoNix
 
         IEnumerator MouseLayCheese()
         {
-            // Offset 0.84 per missing cheese from eight, 0.37 when all eight show; e.g. 6 cheeses
-            // gives 2*0.84 = 1.68.
-            BranoNex.MyExtension.SetLocalPositionX(AllCheese.transform, 8 - MouseMinuendNum == 0 ? 0.37f : (8 - MouseMinuendNum) * 0.84f);
+            // Shifts the row right by 0.84 per missing cheese from eight; e.g. 6 cheeses gives
+            // 0.37 + 2*0.84 = 2.05.
+            BranoNex.MyExtension.SetLocalPositionX(AllCheese.transform, 8 - MouseMinuendNum == 0 ? 0.37f : 0.37f + (8 - MouseMinuendNum) * 0.84f);
 
             for (int i = 0; i < MouseMinuendNum; i++)
             {
@@ -526,8 +530,8 @@ namespace WelvoNix
             MouseArmature.animation.Play("run");
             yield return null;
             yield return BranoNex.MyExtension.MoveTo(Mouse.transform, new Vector3(8, -0.22f, 0), 6, false);
-            // Reset to y -0.53, not the -0.22 used while walking.
-            BranoNex.MyExtension.SetPositionXY(Mouse.transform, -8, -0.53f);
+            // Reset off-screen left at the -0.22 it walks at, for the next round.
+            BranoNex.MyExtension.SetPositionXY(Mouse.transform, -8, -0.22f);
 
             MouseMinuend.sprite = NumSprites[MouseMinuendNum];
             MouseReduction.sprite = NumSprites[MouseReductionNum];
