@@ -397,6 +397,7 @@ public class MathsLessonsTests
         EngineHost.Tap(Round(lesson).wrong[0].transform.position);
         Assert.Equal(new[] { "erroraudio1", "erroraudio2", "erroraudio2", "erroraudio3", "erroraudio3", "rightaudio", "erroraudio1" },
             EngineHost.Played.Skip(before).Where(c => c.StartsWith("erroraudio") || c == "rightaudio"));
+        Host.NoErrors();
     }
 
     [Fact]
