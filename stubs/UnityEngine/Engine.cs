@@ -36,7 +36,6 @@ namespace UnityEngine
         internal int yieldFrame;
         internal double resumeAt;
         internal bool done;
-        internal Coroutine child;
         internal readonly List<Coroutine> waiters = new List<Coroutine>();
 
         internal void Advance()
@@ -60,8 +59,10 @@ namespace UnityEngine
                 waitFor = y;
                 if (y is IEnumerator nested && !(y is CustomYieldInstruction))
                 {
-                    child = Engine.StartCoroutine(owner, nested, null, this);
-                    if (child == null || child.done) { child = null; continue; }
+                    // A yielded enumerator runs as a coroutine of its own, which stopping this one
+                    // leaves running, as in Unity.
+                    Coroutine child = Engine.StartCoroutine(owner, nested, null, this);
+                    if (child == null || child.done) continue;
                     waitFor = child;
                     return;
                 }
@@ -85,7 +86,6 @@ namespace UnityEngine
                 if (!w.done && w.waitFor == this)
                 {
                     w.waitFor = null;
-                    w.child = null;
                     w.Advance();
                 }
             }
@@ -95,7 +95,6 @@ namespace UnityEngine
         {
             done = true;
             Engine.coroutines.Remove(this);
-            if (child != null) child.Stop();
         }
 
         internal bool Ready()
