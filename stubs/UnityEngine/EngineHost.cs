@@ -60,6 +60,16 @@ namespace UnityEngine
 
         public static void KeyDown(KeyCode key) { Input.pendingKeys.Add(key); }
 
+        // The app gains or loses focus (as on leaving for or coming back from another app):
+        // every active behaviour gets OnApplicationFocus.
+        public static void Focus(bool focus)
+        {
+            foreach (Component c in Engine.components.ToArray())
+            {
+                if (c is MonoBehaviour mb && mb.isActiveAndEnabled) Engine.Send(c, "OnApplicationFocus", focus);
+            }
+        }
+
         // A tap on a UI button runs its onClick when it is active, enabled and interactable.
         public static bool Click(Button button)
         {
