@@ -710,7 +710,7 @@ namespace WelvoNix
                     ButtonMath_choice.fillAmount = 0;
                     ButtonPinyin_choice.fillAmount = 1;
                     ButtonEnglish_choice.fillAmount = 0;
-                    BookCloseingText.text = "拼 音";
+                    BookCloseingText.text = "拼  音";
                     break;
                 case 3:
                     AudioManager.GetInstance().Play(AudioManager.AudioType.Voice, englishtitle, 1);
