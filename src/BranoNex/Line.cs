@@ -8,8 +8,11 @@ namespace BranoNex
         // Use this for initialization
         void Start()
         {
-            // Init may have already set up the line before Start runs; this replaces its material
-            // and clears the points again.
+            // Init may have already set up the line before Start runs; then it is left as it is.
+            if (line != null)
+            {
+                return;
+            }
             line = GetComponent<LineRenderer>();
             line.material = new Material(Shader.Find("Sprites/Default"));
             line.positionCount = 0;

@@ -744,7 +744,7 @@ namespace BranoNex
             // end is the last index used (inclusive), since j+1 reaches end.
             for (int i = end; i > begin; --i)
             {
-                for (int j = 0; j < i; ++j)
+                for (int j = begin; j < i; ++j)
                 {
                     if (sort(_array[j], _array[j + 1]) == true)
                     {
@@ -763,14 +763,12 @@ namespace BranoNex
         static public void sort_select(int[] _array, int begin, int end, Func<int, int, bool> sort)
         {
 
-            // Indices are counted from 0 to len, not from begin, so the range acts as begin = 0
-            // with end inclusive.
-            int len = end - begin;
-            for (int i = 0; i < len; i++)
+            // Indices run from begin to end inclusive.
+            for (int i = begin; i < end; i++)
             {
                 int k = i;
 
-                for (int j = k + 1; j <= len; j++)
+                for (int j = k + 1; j <= end; j++)
                 {
                     // sort(a, b) true means a should come before b, selecting the extreme for slot
                     // i.
@@ -792,11 +790,10 @@ namespace BranoNex
         static public void sort_insert(int[] _array, int begin, int end, Func<int, int, bool> sort)
         {
 
-            int len = end - begin;
-            // Like sort_select, indices run from 0 to end - begin inclusive.
-            for (int i = 1; i <= len; i++)
+            // Like sort_select, indices run from begin to end inclusive.
+            for (int i = begin + 1; i <= end; i++)
             {
-                int j = 0;
+                int j = begin;
                 for (; j < i; j++)
                 {
                     // Finds the first earlier slot that _array[i] belongs before, then shifts the
