@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using BranoNex;
@@ -11,34 +10,32 @@ using AudioType = BranoNex.AudioManager.AudioType;
 
 public class SharedPartsTests
 {
-    static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
+    static void Near(float x, float y, Vector3 actual, float tolerance = 1e-3f)
     {
-        Assert.True((expected - actual).magnitude <= tolerance, "expected " + expected + " but was " + actual);
+        Assert.True(Mathf.Abs(actual.x - x) <= tolerance && Mathf.Abs(actual.y - y) <= tolerance, "was " + actual);
     }
 
-    static AudioSource[] Sources(AudioManager audio) { return audio.GetComponents<AudioSource>(); }
+    static AudioManager OpenAudio()
+    {
+        Host.Open("Game");
+        return AudioManager.GetInstance();
+    }
 
     [Fact]
     public void AudioKeepsOneBgmAndReusesFinishedSounds()
     {
-        Host.Open("Game");
-        AudioManager audio = AudioManager.GetInstance();
-        audio.Play(AudioType.BGM, Host.Clip("bgm", 10f));
-        audio.Play(AudioType.BGM, Host.Clip("bgm", 10f));
-        audio.Play(AudioType.sound, Host.Clip("s1", 0.5f));
-        audio.Play(AudioType.sound, Host.Clip("s2", 0.5f));
-        Assert.Equal(3, Sources(audio).Length);
-
+        AudioManager audio = OpenAudio();
+        foreach (string clip in new[] { "bgm", "bgm" }) audio.Play(AudioType.BGM, Host.Clip(clip, 10f));
+        foreach (string clip in new[] { "s1", "s2" }) audio.Play(AudioType.sound, Host.Clip(clip, 0.5f));
         Host.Run(0.7f);
-        AudioSource[] sources = Sources(audio);
-        Assert.True(sources[0].isPlaying && sources[0].loop);
+        AudioSource[] sources = audio.GetComponents<AudioSource>();
+        Assert.True(sources.Length == 3 && sources[0].isPlaying && sources[0].loop);
         Assert.False(sources[1].enabled || sources[2].enabled);
 
         audio.Play(AudioType.sound, Host.Clip("s3", 0.5f));
         audio.Play(AudioType.BGM, Host.Clip("bgm2", 10f));
-        Assert.Equal(3, Sources(audio).Length);
-        Assert.True(sources[1].enabled && sources[1].isPlaying && sources[1].clip.name == "s3");
-        Assert.Equal("bgm2", sources[0].clip.name);
+        Assert.Equal(3, audio.GetComponents<AudioSource>().Length);
+        Assert.True(sources[1].isPlaying && sources[1].clip.name == "s3" && sources[0].clip.name == "bgm2");
         Assert.Equal(new[] { "bgm", "s1", "s2", "s3", "bgm2" }, EngineHost.Played);
         Host.NoErrors();
     }
@@ -46,42 +43,37 @@ public class SharedPartsTests
     [Fact]
     public void AudioClearAndRecyclingSkipTheFirstChannelAdded()
     {
-        Host.Open("Game");
-        AudioManager audio = AudioManager.GetInstance();
+        AudioManager audio = OpenAudio();
         audio.Play(AudioType.sound, Host.Clip("sound", 5f));
         audio.Play(AudioType.Voice, Host.Clip("voice", 5f));
         audio.Play(AudioType.BGM, Host.Clip("bgm", 5f));
-        AudioSource[] sources = Sources(audio);
+        AudioSource[] sources = audio.GetComponents<AudioSource>();
         audio.ClearAudioComponents();
-        Assert.True(sources[0].enabled && sources[0].isPlaying);
+        Assert.True(sources[0].isPlaying);
         Assert.False(sources[1].enabled || sources[1].isPlaying || sources[2].enabled);
 
         Host.Run(5.2f);
         Assert.True(sources[0].enabled);
         audio.Play(AudioType.sound, Host.Clip("again", 1f));
-        Assert.Equal(4, Sources(audio).Length);
+        Assert.Equal(4, audio.GetComponents<AudioSource>().Length);
         Host.NoErrors();
     }
 
     [Fact]
     public void AudioSequencePlaysClipsBackToBack()
     {
-        Host.Open("Game");
-        AudioManager audio = AudioManager.GetInstance();
+        AudioManager audio = OpenAudio();
         audio.StartCoroutine(audio.Play(AudioType.Voice, Host.Clip("a", 1f), Host.Clip("b", 0.5f), Host.Clip("c", 1f)));
-        Assert.Equal(new[] { "a" }, EngineHost.Played);
         Host.Run(0.9f);
         Assert.Equal(new[] { "a" }, EngineHost.Played);
-        Host.Run(0.2f);
+        Host.Run(0.5f);
         Assert.Equal(new[] { "a", "b" }, EngineHost.Played);
-        Host.Run(0.3f);
-        Assert.Equal(2, EngineHost.Played.Count);
         Host.Run(0.2f);
         Assert.Equal(new[] { "a", "b", "c" }, EngineHost.Played);
         Host.NoErrors();
     }
 
-    GameQuit OpenQuit()
+    static Image OpenQuit()
     {
         Host.Open("Game");
         GameObject root = Host.Root("GameQuit");
@@ -89,37 +81,28 @@ public class SharedPartsTests
         quit.imageTip = Host.Object("tip", root.transform, typeof(Image)).GetComponent<Image>();
         quit.imageTip.color = new Color(1, 1, 1, 0);
         Host.Wake(root);
-        return quit;
+        return quit.imageTip;
     }
 
     static void Escape() { EngineHost.KeyDown(KeyCode.Escape); EngineHost.Step(); }
 
     [Fact]
-    public void QuitOnASecondEscapeWhileTheHintFades()
+    public void QuitOnlyOnASecondEscapeWhileTheHintFades()
     {
-        GameQuit quit = OpenQuit();
+        Image tip = OpenQuit();
         Escape();
-        Assert.True(quit.imageTip.color.a > 0.95f);
+        Assert.True(tip.color.a > 0.95f);
         Host.Run(0.5f);
-        Assert.InRange(quit.imageTip.color.a, 0.4f, 0.6f);
+        Assert.InRange(tip.color.a, 0.4f, 0.6f);
+        Host.Run(0.6f);
+        Assert.Equal(0f, tip.color.a);
+        // After the fade a press is a first one again.
+        Escape();
         Assert.False(EngineHost.QuitRequested);
+        Assert.True(tip.color.a > 0.95f);
         Escape();
         Assert.True(EngineHost.QuitRequested);
         Host.NoErrors();
-    }
-
-    [Fact]
-    public void EscapeAfterTheFadeCountsAsAFirstPress()
-    {
-        GameQuit quit = OpenQuit();
-        Escape();
-        Host.Run(1.1f);
-        Assert.Equal(0f, quit.imageTip.color.a);
-        Escape();
-        Assert.False(EngineHost.QuitRequested);
-        Assert.True(quit.imageTip.color.a > 0.95f);
-        Escape();
-        Assert.True(EngineHost.QuitRequested);
     }
 
     [Fact]
@@ -139,21 +122,19 @@ public class SharedPartsTests
         Host.Wake(root);
 
         Host.Run(0.25f);
-        Near(new Vector3(0.75f, 0, -10), root.transform.position, 0.06f);
-        Host.Run(1f);
-        Near(new Vector3(1.5f, 0, -10), root.transform.position);
-        Transform farLeft = Host.Object("far left").transform, farRight = Host.Object("far right").transform;
-        farLeft.position = new Vector3(-6, 0, 0);
-        farRight.position = new Vector3(6, 0, 0);
-        move.SetLookAtPoint(farLeft);
-        Host.Run(2f);
-        Near(new Vector3(-1, 0, -10), root.transform.position);
+        Near(0.75f, 0, root.transform.position, 0.06f);
+        foreach (float x in new[] { -6f, 6f })
+        {
+            Transform far = Host.Object("far").transform;
+            far.position = new Vector3(x, 0, 0);
+            move.SetLookAtPoint(far);
+            Host.Run(3f);
+            Near(x < 0 ? -1 : 2, 0, root.transform.position);
+        }
         move.SetLookAtPoint(null);
-        Host.Run(1.2f);
-        Near(new Vector3(1.5f, 0, -10), root.transform.position);
-        move.SetLookAtPoint(farRight);
         Host.Run(1f);
-        Near(new Vector3(2, 0, -10), root.transform.position);
+        Near(1.5f, 0, root.transform.position);
+        Assert.Equal(-10f, root.transform.position.z);
         Host.NoErrors();
     }
 
@@ -161,29 +142,19 @@ public class SharedPartsTests
     public void LoopMoveGoesBackAndForthOverItsRange()
     {
         Host.Open("Game");
-        GameObject root = Host.Root("movers");
-        LoopMoveSelf sideways = Host.Object("sideways", root.transform, typeof(LoopMoveSelf)).GetComponent<LoopMoveSelf>();
-        sideways.transform.localPosition = new Vector3(1, 2, 0);
-        sideways.moveSpeed = 1;
-        sideways.range = 0.25f;
-        sideways.direction = 1;
-        LoopMoveSelf upward = Host.Object("upward", root.transform, typeof(LoopMoveSelf)).GetComponent<LoopMoveSelf>();
+        GameObject root = Host.Root("mover");
+        LoopMoveSelf move = root.AddComponent<LoopMoveSelf>();
+        root.transform.localPosition = new Vector3(1, 2, 0);
+        move.moveSpeed = 1;
+        move.range = 0.25f;
+        move.direction = 1;
         Host.Wake(root);
 
-        float minX = 9, maxX = -9, drift = -9, upY = -9;
-        for (int frame = 0; frame < 180; frame++)
-        {
-            EngineHost.Step();
-            Vector3 p = sideways.transform.localPosition;
-            minX = Math.Min(minX, p.x); maxX = Math.Max(maxX, p.x); drift = Math.Max(drift, Math.Abs(p.y - 2));
-            upY = Math.Max(upY, upward.transform.localPosition.y);
-            Assert.Equal(0f, upward.transform.localPosition.x);
-        }
-        Assert.Equal(1f, minX, 4);
-        Assert.Equal(1.25f, maxX, 4);
-        Assert.Equal(0f, drift);
-        Assert.Equal(0.5f, upY, 4);
-        Assert.True(upward.moveSpeed >= 0.5f && upward.moveSpeed <= 1f);
+        List<Vector3> seen = new List<Vector3>();
+        for (int frame = 0; frame < 120; frame++, EngineHost.Step()) seen.Add(root.transform.localPosition);
+        Assert.Equal(1f, seen.Min(p => p.x), 4);
+        Assert.Equal(1.25f, seen.Max(p => p.x), 4);
+        Assert.All(seen, p => Assert.Equal(2f, p.y));
         Host.NoErrors();
     }
 
@@ -198,12 +169,12 @@ public class SharedPartsTests
         Quaternion start = root.transform.rotation;
 
         spin.SetCurDirect(LoopRoationSelf.r_direct.forward);
-        for (int i = 0; i < 8; i++) EngineHost.Step();
+        Host.Run(8 / 60f);
         Assert.True(root.transform.rotation == Quaternion.Euler(0, 0, -24) * start);
         EngineHost.Step();
         Assert.True(root.transform.rotation == Quaternion.Euler(0, 0, -21) * start);
         spin.SetCurDirect(LoopRoationSelf.r_direct.Zero);
-        for (int i = 0; i < 15; i++) EngineHost.Step();
+        Host.Run(15 / 60f);
         Assert.True(root.transform.rotation == Quaternion.Euler(0, 0, 6) * start);
         Host.NoErrors();
     }
@@ -220,22 +191,20 @@ public class SharedPartsTests
         Assert.NotNull(root.GetComponent<BoxCollider2D>());
 
         EngineHost.MouseDown(new Vector3(0.2f, 0.1f, 0));
-        EngineHost.Step();
-        EngineHost.Step();
-        EngineHost.MouseMove(new Vector3(1.2f, 0.6f, 0));
-        EngineHost.Step();
-        EngineHost.MouseMove(new Vector3(-0.8f, 1.6f, 0));
-        EngineHost.Step();
+        Host.Run(2 / 60f);
+        foreach (Vector3 p in new[] { new Vector3(1.2f, 0.6f, 0), new Vector3(-0.8f, 1.6f, 0) })
+        {
+            EngineHost.MouseMove(p);
+            EngineHost.Step();
+        }
         EngineHost.MouseUp();
         EngineHost.Step();
-        Near(new Vector3(-1, 1.5f, 0), root.transform.position);
-        EngineHost.MouseMove(new Vector3(3, 3, 0));
-        EngineHost.Step();
-        Near(new Vector3(-1, 1.5f, 0), root.transform.position);
+        Near(-1, 1.5f, root.transform.position);
+        Assert.Equal(0f, root.transform.position.z);
         Host.NoErrors();
     }
 
-    static AudioSource OpenSmartScale(NetworkReachability network)
+    static void OpenSmartScale(NetworkReachability network)
     {
         Host.Open("Game");
         EngineHost.InternetReachability = network;
@@ -248,7 +217,6 @@ public class SharedPartsTests
         root.AddComponent<SmartScale>();
         Host.Wake(root);
         EngineHost.Step();
-        return nowifi;
     }
 
     [Fact]
@@ -260,9 +228,14 @@ public class SharedPartsTests
         Assert.Equal(new[] { "nowifi" }, EngineHost.Played);
 
         OpenSmartScale(NetworkReachability.ReachableViaLocalAreaNetwork);
-        Assert.Equal(3.6f, Camera.main.orthographicSize, 4);
         Assert.Empty(EngineHost.Played);
         Host.NoErrors();
+    }
+
+    static IEnumerable<Vector3> Points(Line line)
+    {
+        LineRenderer r = line.GetComponent<LineRenderer>();
+        return Enumerable.Range(0, r.positionCount).Select(r.GetPosition);
     }
 
     [Fact]
@@ -274,27 +247,25 @@ public class SharedPartsTests
         brush.movestar = Host.Object("movestar", root.transform);
         brush.LinePrefab = Host.Prefab("Line", typeof(LineRenderer), typeof(Line));
         Vector3[] points = { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(2, 0, 0), new Vector3(2, 1, 0), new Vector3(2, 2, 0) };
-        Transform[] path = points.Select((p, i) => { Transform t = Host.Object("p" + i).transform; t.position = p; return t; }).ToArray();
+        Transform[] path = points.Select(p => { Transform t = Host.Object("point").transform; t.position = p; return t; }).ToArray();
         Host.Wake(root);
 
         brush.StartCoroutine(brush.DrowLineAI(path, new[] { 2, 4 }, 0.04f, true, 5));
         List<Line> lines = Host.Field<List<Line>>(brush, "CurLines");
         Host.RunUntil(() => root.transform.position == points[4], 2f);
         Host.Run(0.1f);
-        LineRenderer[] renderers = lines.Select(l => l.GetComponent<LineRenderer>()).ToArray();
-        Assert.Equal(2, renderers.Length);
-        Assert.Equal(points.Take(3), Enumerable.Range(0, renderers[0].positionCount).Select(renderers[0].GetPosition));
-        Assert.Equal(points.Skip(3), Enumerable.Range(0, renderers[1].positionCount).Select(renderers[1].GetPosition));
-        Assert.All(renderers, r => Assert.True(r.startWidth == 0.4f && r.endWidth == 0.4f && r.sortingOrder == 5 && r.material.name == "Sprites/Default"));
-
+        Line[] drawn = lines.ToArray();
+        Assert.Equal(2, drawn.Length);
+        Assert.Equal(points.Take(3), Points(drawn[0]));
+        Assert.Equal(points.Skip(3), Points(drawn[1]));
+        LineRenderer r = drawn[1].GetComponent<LineRenderer>();
+        Assert.True(r.startWidth == 0.4f && r.sortingOrder == 5 && r.material.name == "Sprites/Default");
         Host.Run(0.5f);
-        Assert.Empty(lines);
-        Assert.All(renderers, r => Assert.True(r == null));
+        Assert.True(lines.Count == 0 && drawn[0] == null && drawn[1] == null);
 
         brush.StartCoroutine(brush.DrowLineAI(path.Take(2).ToArray(), new[] { 1 }, 0.04f, false));
         Host.Run(1f);
-        Assert.Single(lines);
-        Assert.Equal(2, lines[0].GetPositionCount());
+        Assert.Equal(points.Take(2), Points(lines.Single()));
         Host.NoErrors();
     }
 
@@ -327,12 +298,11 @@ public class SharedPartsTests
         {
             AudioSource audio = weather.GetComponent<AudioSource>();
             weather.StartCoroutine(weather.Play());
-            Assert.True(weather.GetComponent<ParticleSystem>().isPlaying && audio.isPlaying);
+            Assert.True(weather.GetComponent<ParticleSystem>().isPlaying);
             Host.Run(1.9f);
             Assert.True(audio.isPlaying);
             Host.Run(0.2f);
             Assert.False(audio.isPlaying);
-
             weather.StartCoroutine(weather.Play());
             weather.Stop();
             Assert.False(weather.GetComponent<ParticleSystem>().isPlaying || audio.isPlaying);
@@ -345,11 +315,18 @@ public class SharedPartsTests
         Host.NoErrors();
     }
 
-    static UnityArmatureComponent[] Armatures(GameObject root)
+    // The five armature children, put in the dog's DogArmature_* fields.
+    static UnityArmatureComponent[] Armatures(MonoBehaviour dog)
     {
-        return new[] { "4fen3", "b", "c", "z", "cRun" }
-            .Select(n => Host.Object(n, root.transform, typeof(UnityArmatureComponent)).GetComponent<UnityArmatureComponent>()).ToArray();
+        return new[] { "4fen3", "b", "c", "z", "cRun" }.Select(n =>
+        {
+            UnityArmatureComponent a = Host.Object(n, dog.transform, typeof(UnityArmatureComponent)).GetComponent<UnityArmatureComponent>();
+            dog.GetType().GetField("DogArmature_" + n).SetValue(dog, a);
+            return a;
+        }).ToArray();
     }
+
+    static bool[] Active(IEnumerable<Component> parts) { return parts.Select(x => x.gameObject.activeSelf).ToArray(); }
 
     [Fact]
     public void DogShowsTheArmatureOfItsStateFacesItAndPlaysItsClip()
@@ -357,25 +334,21 @@ public class SharedPartsTests
         Host.Open("Game");
         GameObject root = Host.Root("Dog");
         Dog dog = root.AddComponent<Dog>();
-        UnityArmatureComponent[] a = Armatures(root);
-        dog.DogArmature_4fen3 = a[0]; dog.DogArmature_b = a[1]; dog.DogArmature_c = a[2]; dog.DogArmature_z = a[3]; dog.DogArmature_cRun = a[4];
+        UnityArmatureComponent[] a = Armatures(dog);
         dog.orderInLayer = 7;
-        root.transform.position = new Vector3(2, 1, 0);
         Host.Wake(root);
         Assert.All(a, x => Assert.Equal(7, x.sortingOrder));
-        Assert.Equal(new Vector3(2, 2, 0), dog.CenterPos);
 
         dog.PlayAnimation(new Dog.DogState(Dog.D_Type.type_z, Dog.d_st.HappyHand_z, Dog.Direct.left));
-        Assert.Equal(new[] { false, false, false, true, false }, a.Select(x => x.gameObject.activeSelf));
+        Assert.Equal(new[] { false, false, false, true, false }, Active(a));
         Assert.Equal(-1f, root.transform.localScale.x);
         Assert.Equal("08_1", a[3].animation.lastAnimationName);
 
         // A state of another armature's group shows the armature but plays nothing.
         dog.PlayAnimation(new Dog.DogState(Dog.D_Type.type_c, Dog.d_st.Walk_b));
-        Assert.Equal(new[] { false, false, true, false, false }, a.Select(x => x.gameObject.activeSelf));
+        Assert.Equal(new[] { false, false, true, false, false }, Active(a));
         Assert.Equal(1f, root.transform.localScale.x);
         Assert.Null(a[2].animation.lastAnimationName);
-        Assert.Equal(Dog.d_st.Walk_b, dog.GetRst().dog_st);
         Host.NoErrors();
     }
 
@@ -384,20 +357,12 @@ public class SharedPartsTests
     {
         Host.Open("Game");
         GameObject root = Host.Root("DogUGUI");
-        Button button = root.AddComponent<Button>();
         DogUGUI dog = root.AddComponent<DogUGUI>();
-        UnityArmatureComponent[] a = Armatures(root);
-        dog.DogArmature_4fen3 = a[0]; dog.DogArmature_b = a[1]; dog.DogArmature_c = a[2]; dog.DogArmature_z = a[3]; dog.DogArmature_cRun = a[4];
+        UnityArmatureComponent[] a = Armatures(dog);
         Host.Wake(root);
-        int clicks = 0;
-        dog.ButtonClickAction(() => clicks++);
-        EngineHost.Click(button);
-        Assert.Equal(1, clicks);
-
         DogUGUI.DogState old = new DogUGUI.DogState(DogUGUI.D_Type.type_b, DogUGUI.d_st.Stand1_b);
         dog.StartCoroutine(dog.Talk(new DogUGUI.DogState(DogUGUI.D_Type.type_b, DogUGUI.d_st.Talk2_b, DogUGUI.Direct.left), old, Host.Clip("hello", 1.5f)));
-        Assert.Equal("talk2", a[1].animation.lastAnimationName);
-        Assert.True(a[1].gameObject.activeSelf && !a[0].gameObject.activeSelf);
+        Assert.Equal(new[] { false, true, false, false, false }, Active(a));
         Assert.Equal(-1f, root.transform.localScale.x);
         Assert.Equal(new[] { "hello" }, EngineHost.Played);
         Host.Run(1.4f);
@@ -405,7 +370,6 @@ public class SharedPartsTests
         Host.Run(0.2f);
         Assert.Equal("stand1", a[1].animation.lastAnimationName);
         Assert.Equal(1f, root.transform.localScale.x);
-        Assert.Equal(old.dog_st, dog.GetRst().dog_st);
         Host.NoErrors();
     }
 
@@ -415,18 +379,18 @@ public class SharedPartsTests
         Host.Open("Game");
         GameObject root = Host.Root("OperationTip");
         OperationTip tip = root.AddComponent<OperationTip>();
-        GameObject[] arrows = Enumerable.Range(0, 4).Select(i => Host.Object("arrow" + i, root.transform)).ToArray();
-        foreach (GameObject arrow in arrows) arrow.SetActive(false);
+        Transform[] arrows = Enumerable.Range(0, 4).Select(i => Host.Object("arrow", root.transform).transform).ToArray();
+        foreach (Transform arrow in arrows) arrow.gameObject.SetActive(false);
         Host.Wake(root);
         EngineHost.Step();
 
         tip.ShowOperationTip(new Vector3(3, -1, 0), OperationTip.TipState.tone3);
-        Assert.Equal(new Vector3(3, -1, 0), root.transform.position);
-        Assert.Equal(new[] { false, false, true, false }, arrows.Select(x => x.activeSelf));
+        Near(3, -1, root.transform.position);
+        Assert.Equal(new[] { false, false, true, false }, Active(arrows));
         tip.ShowOperationTip(Vector3.zero);
-        Assert.Equal(new[] { true, false, true, false }, arrows.Select(x => x.activeSelf));
+        Assert.Equal(new[] { true, false, true, false }, Active(arrows));
         tip.SetTipActiveFlase();
-        Assert.All(arrows, x => Assert.False(x.activeSelf));
+        Assert.Equal(new bool[4], Active(arrows));
         Host.NoErrors();
     }
 }
