@@ -227,7 +227,7 @@ namespace WelvoNix
                         // end point.
                         yield return new WaitForSeconds(3);
                         StartCoroutine(monkey.Arrive(StandpointEnd));
-                        buttonVoice.RemoveAllListenerFun();
+                        buttonBack.RemoveListenerFun();
                         Instantiate(CurcrystalPrefab).transform.position = new Vector3(m_camera.transform.position.x, m_camera.transform.position.y, -2);
 
                         yield return new WaitForSeconds(1f);
