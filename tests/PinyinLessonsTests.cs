@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using BranoNex;
@@ -489,8 +488,8 @@ public class PinyinLessonsTests
         Host.Object("dog", null, typeof(BoxCollider2D)).transform.position = new Vector3(-2f, 3.5f, 0);
         PickLeaf(r, 0);
         Host.RunUntil(() => Waiting(r) && r.monkey.transform.parent == r.Handpoints2[0]);
-        Swipe(1f);
-        Swipe(4f, 3.5f);
+        Swipe(1f);          // 72 pixels at this camera
+        Swipe(4f, 3.5f);    // pressed on the dog
         Host.Run(2f);
         Assert.Same(r.Handpoints2[0], r.monkey.transform.parent);
         Swipe(4f);
