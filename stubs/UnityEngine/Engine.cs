@@ -378,7 +378,11 @@ namespace UnityEngine
             clone.name = src.name + "(Clone)";
             foreach (KeyValuePair<object, object> pair in map.ToArray())
             {
-                if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
+                if (pair.Key is Component from && !(from is Transform))
+                {
+                    CopyFields(from, (Component)pair.Value, map);
+                    if (from is Behaviour b) ((Behaviour)pair.Value).enabled = b.enabled;
+                }
             }
             if (parent == null)
             {
