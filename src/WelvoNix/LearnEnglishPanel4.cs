@@ -61,13 +61,12 @@ namespace WelvoNix
             // removed so no letter shows twice.
             curKeyist = new List<string>(LearnEnglish.Instance.DicBigLetterSprites.Keys);
             curKeyist.Remove(CurLetterName);
-            for (int i = 0, j = 0; i < Allindex.Length; i++)
+            for (int i = 0; i < Allindex.Length; i++)
             {
                 buttonItems[Allindex[i]].SetActive(true);
                 StartCoroutine(buttonItems[Allindex[i]].AnimatorCLick(true));
-                // Right indexes are matched in the order they sit in rightindex against the
-                // shuffled order, so a match only counts when it is the next expected one.
-                if (j < rightindex.Length && Allindex[i] == rightindex[j])
+                // Every index in rightindex gets the right letter, whatever the shuffled order.
+                if (System.Array.IndexOf(rightindex, Allindex[i]) >= 0)
                 {
                     // b_index lives across calls, so right answers alternate between big sprites
                     // at 0.7 scale and small sprites at 0.8.
@@ -84,7 +83,6 @@ namespace WelvoNix
                         MyExtension.SetLocalScaleXY(buttonItems[Allindex[i]].transform.parent, 0.8f, 0.8f);
                     }
                     buttonItems[Allindex[i]].CurText.text = CurLetterName;
-                    j++;
                 }
                 else
                 {
