@@ -334,4 +334,219 @@ public class EnglishLessonsTests
             EngineHost.Played);
         Host.NoErrors();
     }
+
+    // ---- DessertStation ----
+
+    DessertStation ds;
+
+    static T Container<T>(string name, Transform view, int a) where T : DessertContainerBase
+    {
+        GameObject go = Host.Object(name + a, view, typeof(BoxCollider2D));
+        go.transform.position = new Vector3(a * 3 - 3, -2, 0);
+        Anim("body", go.transform).transform.localPosition = new Vector3(0, -1, 0);
+        T c = go.AddComponent<T>();
+        c.CurLetter = Host.Object("letter", go.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        c.spriteMask = Add<DessertSpriteMask>("mask", go.transform);
+        c.spriteMask.endPos = Vector3.up;
+        c.spriteMask.f_sp = 2;
+        c.erroraudio = Host.Clip("error");
+        c.rightaudio = Host.Clip("right");
+        return c;
+    }
+
+    void OpenDessertStation()
+    {
+        Host.Open("DessertStation");
+        Host.SetStatic(typeof(DessertStation), "b_dogvoice19", true);
+        GameObject root = Host.Root("DessertStation");
+        ds = root.AddComponent<DessertStation>();
+        ds.CurcrystalPrefab = Controls(root.transform, out ds.buttonBack, out ds.buttonSkip, out ds.buttonVoice);
+        ds.LetterSprites = Sprites("");
+        ds.LetterAudioClips = Clips("letter", 0.3f);
+        foreach (string v in new[] { "39", "40", "19", "20" })
+            typeof(DessertStation).GetField("dogVoice" + v).SetValue(ds, Host.Clip("dogVoice" + v));
+        ds.view1 = Host.Object("view1", root.transform);
+        ds.view2 = Host.Object("view2", root.transform);
+        ds.view3 = Host.Object("view3", root.transform);
+        ds.view2.SetActive(false);
+        ds.view3.SetActive(false);
+
+        Machine machine = Add<Machine>("Machine", ds.view1.transform, typeof(AudioSource), typeof(BoxCollider2D), typeof(Animator));
+        machine.transform.position = new Vector3(5, 3, 0);
+        machine.creamAnimator = Anim("cream", machine.transform);
+        machine.CurMachineAnimator = machine.GetComponent<Animator>();
+        machine.Rocker = Host.Object("Rocker", machine.transform).transform;
+        machine.HintPoint = Host.Object("HintPoint", machine.transform);
+        machine.HintPoint.SetActive(false);
+        machine.machineRightAudio = Host.Clip("cream", 2f);
+        machine.machineErrorAudio = Host.Clip("noCream");
+
+        lollipop_Machine lm = Add<lollipop_Machine>("Lollipop", ds.view2.transform, typeof(AudioSource));
+        lm.GetComponent<AudioSource>().playOnAwake = false;
+        lm.GetComponent<AudioSource>().clip = Host.Clip("stir");
+        lm.stir = Host.Object("stir", lm.transform).transform;
+        lm.SyrupAnimators = new[] { Anim("syrup1", lm.transform), Anim("syrup2", lm.transform), Anim("syrup3", lm.transform) };
+        lm.syrupAudio = Host.Clip("syrup");
+
+        Transform juiceBase = Host.Object("JuiceBase", ds.view3.transform).transform;
+        juice_Machine jm = Add<juice_Machine>("Juice", juiceBase, typeof(AudioSource), typeof(Animator));
+        jm.tfJuiceBase = juiceBase;
+        jm.drinkWater1 = jm.drinkWater2 = jm.drinkWater3 = Host.Clip("juice");
+
+        ds.Cups = new DessertContainerBase[3];
+        ds.Boxs = new DessertContainerBase[3];
+        ds.Glasss = new DessertContainerBase[3];
+        for (int a = 0; a < 3; a++)
+        {
+            DessertCup cup = Container<DessertCup>("Cup", ds.view1.transform, a);
+            cup.machine = machine;
+            cup.destpos1 = new Vector3(4, 1, 0);
+            cup.destpos2 = new Vector3(4.3f, 1, 0);
+            ds.Cups[a] = cup;
+            DessertBox box = Container<DessertBox>("Box", ds.view2.transform, a);
+            box.machine = lm;
+            box.syrup = Host.Object("syrup", box.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            box.lollipop = Add<lollipopShow>("lollipop", box.transform, typeof(SpriteRenderer), typeof(Animator));
+            box.lollipop.sprender = box.lollipop.GetComponent<SpriteRenderer>();
+            box.lollipop.Curanimator = box.lollipop.GetComponent<Animator>();
+            box.lollipop.partilce = Host.Object("particle", box.lollipop.transform);
+            ds.Boxs[a] = box;
+            ds.Glasss[a] = Container<DessertGlass>("Glass", ds.view3.transform, a);
+            ((DessertGlass)ds.Glasss[a]).machine = jm;
+        }
+        Shorten(root, 0.3f);
+        Host.Wake(root);
+    }
+
+    // Waits for a deal, taps a container showing (or not) the spoken letter and waits for its click.
+    void Pick(DessertContainerBase[] set, bool right)
+    {
+        Host.RunUntil(() => ds.B_wait);
+        EngineHost.Tap(set.First(c => (c.CurLetterName == ds.RightName) == right).transform.position);
+        Host.RunUntil(() => !ds.B_wait);
+    }
+
+    [Fact]
+    public void DessertStationJudgesThreeViewsByTheSpokenLetterThenLoadsClipBiscuits()
+    {
+        OpenDessertStation();
+        DessertCup cup = (DessertCup)ds.Cups[0];
+        for (int n = 0; n < 3; n++)
+        {
+            Pick(ds.Cups, true);
+            Host.RunUntil(() => cup.machine.HintPoint.activeSelf);
+            EngineHost.Tap(cup.machine.transform.position);
+        }
+        Assert.Equal(3, EngineHost.Triggers(cup.machine.creamAnimator).Count(t => t == "Show"));
+        Host.RunUntil(() => ds.view2.activeSelf);
+        Pick(ds.Boxs, false);
+        Assert.Equal("error", EngineHost.Played.Last());
+        Host.RunUntil(() => ds.B_wait);
+        Assert.Equal(0, Host.Field<int>(ds, "curviewNum"));
+        for (int n = 0; n < 4; n++) Pick(ds.Boxs, true);
+        Host.RunUntil(() => ds.view3.activeSelf);
+        Assert.Equal(4, EngineHost.Played.Count(c => c == "syrup"));
+        for (int n = 0; n < 3; n++) Pick(ds.Glasss, true);
+        CollectCrystal(() => Host.Field<bool>(ds, "b_ClickCrystal"), "DessertStation", "ClipBiscuits");
+        Assert.Equal(3, EngineHost.Played.Count(c => c == "juice"));
+        Assert.Equal(10, EngineHost.Played.Count(c => c == "right"));
+    }
+
+    // ---- ClipBiscuits ----
+
+    ClipBiscuits cb;
+
+    void OpenClipBiscuits()
+    {
+        Host.Open("ClipBiscuits");
+        Host.SetStatic(typeof(ClipBiscuits), "b_dogvoice19", true);
+        GameObject root = Host.Root("ClipBiscuits");
+        cb = root.AddComponent<ClipBiscuits>();
+        cb.CurcrystalPrefab = Controls(root.transform, out cb.buttonBack, out cb.buttonSkip, out cb.buttonVoice);
+        cb.LetterSprites = Sprites("");
+        cb.EnglishAudios = Clips("letter", 1f);
+        cb.ChineseAudios = Clips("chinese", 1f);
+        cb.dogVoice41 = Host.Clip("dogVoice41", 2.5f);
+        cb.dogVoice19 = Host.Clip("dogVoice19");
+        cb.dogVoice20 = Host.Clip("dogVoice20");
+        cb.erroraudio1 = Host.Clip("error1");
+        cb.erroraudio2 = Host.Clip("error2");
+        cb.rightaudio = Host.Clip("right");
+        cb.clickaudio = Host.Clip("click", 0.1f);
+        cb.RightClickparticle = Host.Object("rightFx", root.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        cb.ErrorClickparticle = Host.Object("errorFx", root.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+
+        EnglishWords word = cb.englishword = Add<EnglishWords>("Word", root.transform);
+        word.transform.position = new Vector3(8, 0.63f, 0);
+        word.shadownSprite = Host.Sprite("shadow");
+        word.cookiesprite = Host.Sprite("cookie");
+        word.englishLetters = new EnglishLetters[6];
+        for (int i = 0; i < 6; i++)
+        {
+            EnglishLetters l = word.englishLetters[i] = Add<EnglishLetters>("Slot" + i, word.transform);
+            l.CurLetter = Host.Object("letter", l.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            l.cookies = Host.Object("cookie", l.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            l.gameObject.SetActive(false);
+        }
+        word.lights = new[] { Add<LightMove>("Light", root.transform) };
+        word.roats = new[] { Add<LoopRoationSelf>("Wheel", root.transform) };
+        cb.Glove = Add<ClipBiscuitGlove>("Glove", root.transform);
+        cb.Glove.transform.position = new Vector3(0, -6, 0);
+        cb.Glove.englishWord = word;
+        cb.Choices = new ChoiceLetter[3];
+        for (int a = 0; a < 3; a++)
+        {
+            ChoiceLetter c = cb.Choices[a] = Add<ChoiceLetter>("Choice" + a, root.transform, typeof(BoxCollider2D), typeof(Animator));
+            c.transform.position = new Vector3(a * 3 - 3, -3, 0);
+            c.CurLetter = Host.Object("letter", c.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            c.curanimator = c.GetComponent<Animator>();
+            c.gameObject.SetActive(false);
+        }
+        Shorten(root, 0.3f);
+        Host.Wake(root);
+    }
+
+    // Waits for the three choices, then taps the one named after the word's first letter (or not).
+    ChoiceLetter Choose(bool right)
+    {
+        Host.RunUntil(() => Host.Field<bool>(cb, "b_wait"));
+        string first = Host.Field<string>(cb, "RightName");
+        Assert.Single(cb.Choices, c => c.CurName == first);
+        ChoiceLetter choice = cb.Choices.First(c => (c.CurName == first) == right);
+        EngineHost.Tap(choice.transform.position);
+        return choice;
+    }
+
+    [Fact]
+    public void ClipBiscuitsJudgesTenWordsByTheirFirstLetterThenLoadsClassRoom()
+    {
+        OpenClipBiscuits();
+        for (int n = 0; n < 10; n++) Choose(true);
+        Assert.Equal(10, Host.Field<int[]>(cb, "englishWordIndex").Distinct().Count());
+        Assert.Equal(10, EngineHost.Played.Count(c => c == "right"));
+        CollectCrystal(() => Host.Field<bool>(cb, "b_wait"), "ClipBiscuits", "ClassRoom");
+    }
+
+    [Fact]
+    public void AWrongFirstLetterWobblesAndTheRightOneIsClippedIntoTheWord()
+    {
+        OpenClipBiscuits();
+        ChoiceLetter wrong = Choose(false);
+        Assert.Equal("error1", EngineHost.Played.Last());
+        Assert.Equal(2, EngineHost.Triggers(wrong.curanimator).Count);
+        EnglishLetters slot = cb.englishword.englishLetters[0];
+        Assert.Same(cb.englishword.shadownSprite, slot.cookies.sprite);
+        Host.Run(0.5f);
+        Choose(false);
+        Assert.Equal("error2", EngineHost.Played.Last());
+        string first = Host.Field<string>(cb, "RightName");
+        Choose(true);
+        Assert.Equal("right", EngineHost.Played.Last());
+        Host.RunUntil(() => slot.CurLetter.sprite != null);
+        Assert.Equal(first, slot.CurLetter.sprite.name);
+        Assert.Same(cb.englishword.cookiesprite, slot.cookies.sprite);
+        Host.RunUntil(() => Host.Field<int>(cb, "CurenglishWordIndex") == 1);
+        Assert.Equal(new[] { "letter" + first, "chinese" + first }, EngineHost.Played.Skip(EngineHost.Played.LastIndexOf("right") + 1));
+        Host.NoErrors();
+    }
 }
