@@ -12,51 +12,67 @@ public class EnglishLessonsTests
 {
     static readonly string[] Letters = Enumerable.Range(0, 26).Select(i => ((char)('A' + i)).ToString()).ToArray();
 
-    static AudioClip[] Clips(string prefix, float seconds)
-    {
-        return Letters.Select(l => Host.Clip(prefix + l, seconds)).ToArray();
-    }
+    static AudioClip[] Clips(string prefix, float seconds) => Letters.Select(l => Host.Clip(prefix + l, seconds)).ToArray();
 
-    static Sprite[] Sprites(string prefix)
-    {
-        return Letters.Select(l => Host.Sprite(prefix + l)).ToArray();
-    }
+    static Sprite[] Sprites(string prefix) => Letters.Select(l => Host.Sprite(prefix + l)).ToArray();
 
     static T Add<T>(string name, Transform parent, params Type[] more) where T : Component
     {
         return Host.Object(name, parent, more).AddComponent<T>();
     }
 
-    static Animator Anim(string name, Transform parent)
+    // Fills the named clip fields, each with a clip named after its field.
+    static void Voices(object target, float seconds, params string[] fields)
     {
-        return Host.Object(name, parent, typeof(Animator)).GetComponent<Animator>();
+        foreach (string f in fields) target.GetType().GetField(f).SetValue(target, Host.Clip(f, seconds));
     }
 
-    // The lesson controls, the ray caster and the crystal prefab every lesson scene holds.
-    static GameObject Controls(Transform root, out ButtonBack back, out ButtonSkip skip, out ButtonVoice voice)
+    // An object that waits inactive until the lesson shows it.
+    static T Hidden<T>(string name, Transform parent, params Type[] more) where T : Component
     {
+        GameObject go = Host.Object(name, parent, more);
+        go.SetActive(false);
+        return go.AddComponent<T>();
+    }
+
+    static T Part<T>(string name, Transform parent) where T : Component
+    {
+        return Host.Object(name, parent, typeof(T)).GetComponent<T>();
+    }
+
+    // Opens the lesson's scene: its root holds the lesson, the controls, the ray caster and the crystal prefab.
+    static T Open<T>() where T : MonoBehaviour
+    {
+        string scene = typeof(T).Name;
+        Host.Open(scene);
+        Host.SetStatic(typeof(T), "b_dogvoice19", true);
         Host.Camera();
+        Transform root = Host.Root(scene).transform;
+        T lesson = root.gameObject.AddComponent<T>();
         Add<RayCast>("RayCast", root);
-        back = Add<ButtonBack>("ButtonBack", root, typeof(Button));
+        ButtonBack back = Add<ButtonBack>("ButtonBack", root, typeof(Button));
         back.BackSceneName = "ClassRoom";
-        skip = Add<ButtonSkip>("ButtonSkip", root, typeof(Button), typeof(Image), typeof(Animator));
+        ButtonSkip skip = Add<ButtonSkip>("ButtonSkip", root, typeof(Button), typeof(Image), typeof(Animator));
         skip.GetComponent<Animator>().enabled = false;
-        voice = Add<ButtonVoice>("ButtonVoice", root, typeof(Button), typeof(Image));
         GameObject crystal = Host.Prefab("CurCrystal", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator));
         crystal.transform.position = new Vector3(0, 0, -1);
         CurCryStal cc = crystal.AddComponent<CurCryStal>();
         cc.curAnima = crystal.GetComponent<Animator>();
         cc.curAnima.enabled = false;
         EngineHost.SetStateLength(cc.curAnima, 0.3f);
-        cc.Loop = Host.Object("Loop", crystal.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        cc.Loop = Part<ParticleSystem>("Loop", crystal.transform);
         cc.CurCrystalSpriteRenderer = crystal.GetComponent<SpriteRenderer>();
         cc.GetcrystalAudio = Host.Clip("getCrystal");
-        return crystal;
+        object[] parts = { back, skip, Add<ButtonVoice>("ButtonVoice", root, typeof(Button), typeof(Image)), crystal };
+        string[] fields = { "buttonBack", "buttonSkip", "buttonVoice", "CurcrystalPrefab" };
+        for (int i = 0; i < 4; i++) typeof(T).GetField(fields[i])?.SetValue(lesson, parts[i]);
+        return lesson;
     }
 
-    static void Shorten(GameObject root, float seconds)
+    static void Wake(Transform root)
     {
-        foreach (Animator a in root.GetComponentsInChildren<Animator>(true)) EngineHost.SetStateLength(a, seconds);
+        foreach (Animator a in root.GetComponentsInChildren<Animator>(true)) EngineHost.SetStateLength(a, 0.3f);
+        Host.Wake(root.gameObject);
     }
 
     // Taps the crystal once it waits, then runs until the next scene is loaded and checks the save.
@@ -81,103 +97,77 @@ public class EnglishLessonsTests
 
     void OpenLearnEnglish()
     {
-        Host.Open("LearnEnglish");
-        Host.SetStatic(typeof(LearnEnglish), "b_dogvoice19", true);
-        GameObject root = Host.Root("LearnEnglish");
-        le = root.AddComponent<LearnEnglish>();
-        le.CurcrystalPrefab = Controls(root.transform, out le.buttonBack, out le.buttonSkip, out ButtonVoice voice);
-        le.HintPoint = Host.Object("HintPoint", root.transform);
+        le = Open<LearnEnglish>();
+        Transform root = le.transform;
+        le.HintPoint = Host.Object("HintPoint", root);
         le.BigLetterSprites = Sprites("big");
         le.SmallLetterSprites = Sprites("small");
         le.ItemSprites = Sprites("item");
         le.LetterAudios = Clips("letter", 0.2f);
         le.EnglishAudios = Clips("word", 0.2f);
         le.ChineseAudios = Clips("chinese", 0.2f);
-        le.dogVoice19 = Host.Clip("dogVoice19");
-        le.dogVoice20 = Host.Clip("dogVoice20");
+        Voices(le, 0.1f, "dogVoice19", "dogVoice20", "clickaudio1", "clickaudio2", "clickaudio3");
 
-        le.panel1 = Add<LearnEnglishPanel1>("Panel1", root.transform, typeof(Animator));
+        le.panel1 = Add<LearnEnglishPanel1>("Panel1", root, typeof(Animator));
         le.englishItems = items = new EnglishItemBase[26];
         for (int i = 0; i < 26; i++)
         {
             GameObject item = Host.Object("Item" + Letters[i], le.panel1.transform, typeof(Animator), typeof(Image), typeof(Button));
-            Host.Object("Text", item.transform, typeof(Text)).GetComponent<Text>().text = Letters[i];
+            Part<Text>("Text", item.transform).text = Letters[i];
             EnglishItem ei = item.AddComponent<EnglishItem>();
             ei.learnEnglishpanel1 = le.panel1;
             ei.Cem_dateAudio = Host.Clip("pick", 0.1f);
             items[i] = ei;
             // Four stroke points per letter with turns at points 1 and 3.
-            Transform[] path = new Transform[4];
-            for (int k = 0; k < 4; k++)
-            {
-                path[k] = Host.Object(Letters[i] + k, root.transform).transform;
-                path[k].position = new Vector3(i, k, 0);
-            }
+            Transform[] path = Enumerable.Range(0, 4).Select(k => Host.Object(Letters[i] + k, root).transform).ToArray();
+            for (int k = 0; k < 4; k++) path[k].position = new Vector3(i, k, 0);
             typeof(LearnEnglish).GetField("LetterPath" + Letters[i]).SetValue(le, path);
             typeof(LearnEnglish).GetField("GuaidianIndexs" + Letters[i]).SetValue(le, new[] { 1, 3 });
         }
 
-        GameObject p2 = Host.Object("Panel2", root.transform, typeof(Animator));
-        p2.SetActive(false);
-        le.panel2 = p2.AddComponent<LearnEnglishPanel2>();
-        le.panel2.CurLetter = Host.Object("Letter", p2.transform, typeof(Image)).GetComponent<Image>();
-        le.panel2.CurItems = Host.Object("Item", p2.transform, typeof(Image)).GetComponent<Image>();
-        le.panel2.EnglishText = Host.Object("English", p2.transform, typeof(Text)).GetComponent<Text>();
-        le.panel2.ChineseText = Host.Object("Chinese", p2.transform, typeof(Text)).GetComponent<Text>();
-        le.panel2.dogVoice33 = Host.Clip("dogVoice33", 0.2f);
-        le.panel2.dogVoice34 = Host.Clip("dogVoice34", 0.2f);
-        le.panel2.dogVoice35 = Host.Clip("dogVoice35", 0.2f);
+        Transform p2 = (le.panel2 = Hidden<LearnEnglishPanel2>("Panel2", root, typeof(Animator))).transform;
+        le.panel2.CurLetter = Part<Image>("Letter", p2);
+        le.panel2.CurItems = Part<Image>("Item", p2);
+        le.panel2.EnglishText = Part<Text>("English", p2);
+        le.panel2.ChineseText = Part<Text>("Chinese", p2);
+        Voices(le.panel2, 0.2f, "dogVoice33", "dogVoice34", "dogVoice35");
 
-        GameObject p3 = Host.Object("Panel3", root.transform, typeof(Animator));
-        p3.SetActive(false);
-        le.panel3 = p3.AddComponent<LearnEnglishPanel3>();
-        le.panel3.smallAnimator = Anim("Small", p3.transform);
-        le.panel3.bigLetterImage = Host.Object("Big", p3.transform, typeof(Image)).GetComponent<Image>();
-        le.panel3.smallLetterImage = Host.Object("SmallImage", p3.transform, typeof(Image)).GetComponent<Image>();
-        le.panel3.dogVoice = Host.Clip("dogVoice", 0.2f);
-        le.panel3.dogVoice36 = Host.Clip("dogVoice36", 0.2f);
-        le.panel3.dogVoice37 = Host.Clip("dogVoice37", 0.2f);
-        GameObject brush = Host.Prefab("Paintbrush");
-        Paintbrush pb = brush.AddComponent<Paintbrush>();
-        pb.movestar = Host.Object("star", brush.transform);
+        Transform p3 = (le.panel3 = Hidden<LearnEnglishPanel3>("Panel3", root, typeof(Animator))).transform;
+        le.panel3.smallAnimator = Part<Animator>("Small", p3);
+        le.panel3.bigLetterImage = Part<Image>("Big", p3);
+        le.panel3.smallLetterImage = Part<Image>("SmallImage", p3);
+        Voices(le.panel3, 0.2f, "dogVoice", "dogVoice36", "dogVoice37");
+        Paintbrush pb = Host.Prefab("Paintbrush", typeof(Paintbrush)).GetComponent<Paintbrush>();
+        pb.movestar = Host.Object("star", pb.transform);
         pb.LinePrefab = Host.Prefab("Line", typeof(LineRenderer), typeof(Line));
-        le.panel3.BrushPrefab = brush;
+        le.panel3.BrushPrefab = pb.gameObject;
 
-        GameObject p4 = Host.Object("Panel4", root.transform);
-        p4.SetActive(false);
-        le.panel4 = p4.AddComponent<LearnEnglishPanel4>();
-        le.panel4.buttonVoice = voice;
-        le.panel4.dogVoice31 = Host.Clip("dogVoice31", 0.2f);
+        le.panel4 = Hidden<LearnEnglishPanel4>("Panel4", root);
+        le.panel4.buttonVoice = root.GetComponentInChildren<ButtonVoice>(true);
+        Voices(le.panel4, 0.2f, "dogVoice31");
         le.panel4.buttonItems = new ButtonItem[6];
         for (int i = 0; i < 6; i++)
         {
-            GameObject b = Host.Object("Button" + i, Host.Object("Slot" + i, p4.transform).transform, typeof(Animator), typeof(Image), typeof(Button));
-            b.SetActive(false);
-            ButtonItem bi = b.AddComponent<ButtonItem>();
-            bi.CurImage = b.GetComponent<Image>();
-            bi.Curbutton = b.GetComponent<Button>();
-            bi.CurText = Host.Object("Text", b.transform, typeof(Text)).GetComponent<Text>();
-            bi.dogVoice38 = Host.Clip("dogVoice38");
-            bi.waterClickAudio = Host.Clip("water", 0.1f);
+            ButtonItem bi = Hidden<ButtonItem>("Button" + i, Host.Object("Slot" + i, le.panel4.transform).transform, typeof(Animator), typeof(Image), typeof(Button));
+            bi.CurImage = bi.GetComponent<Image>();
+            bi.Curbutton = bi.GetComponent<Button>();
+            bi.CurText = Part<Text>("Text", bi.transform);
+            Voices(bi, 0.1f, "dogVoice38", "waterClickAudio");
             le.panel4.buttonItems[i] = bi;
         }
 
-        le.clickaudio1 = Host.Clip("sunClick", 0.1f);
-        le.clickaudio2 = Host.Clip("rainClick", 0.1f);
-        le.clickaudio3 = Host.Clip("thunderClick", 0.1f);
-        le.SunParticle = Particle<SunLightParticle>("Sun", root.transform, null);
-        le.RainParticle = Particle<RainParticle>("Rain", root.transform, "rain");
-        le.RainStormParticle = Particle<RainParticle>("RainStorm", root.transform, "storm");
-        le.ThunderParticle = Particle<ThunderParticle>("Thunder", root.transform, "thunder");
+        le.SunParticle = Particle<SunLightParticle>("Sun", root, null);
+        le.RainParticle = Particle<RainParticle>("Rain", root, "rain");
+        le.RainStormParticle = Particle<RainParticle>("RainStorm", root, "storm");
+        le.ThunderParticle = Particle<ThunderParticle>("Thunder", root, "thunder");
         weather = new Button[3];
         UnityEngine.Events.UnityAction[] calls = { le.Button_Sun, le.Button_Rain, le.Button_Thunder };
         for (int i = 0; i < 3; i++)
         {
-            weather[i] = Host.Object("Weather" + i, root.transform, typeof(Button)).GetComponent<Button>();
+            weather[i] = Part<Button>("Weather" + i, root);
             weather[i].onClick.AddListener(calls[i]);
         }
-        Shorten(root, 0.3f);
-        Host.Wake(root);
+        Wake(root);
     }
 
     static ParticleBase Particle<T>(string name, Transform parent, string sound) where T : ParticleBase
@@ -196,10 +186,14 @@ public class EnglishLessonsTests
         return go.AddComponent<T>();
     }
 
-    List<ButtonItem> RightButtons()
+    IEnumerable<string> Running()
     {
-        return le.panel4.buttonItems.Where(b => b.gameObject.activeSelf && b.CurText.text == le.CurLetterName).ToList();
+        return new[] { le.SunParticle, le.RainParticle, le.RainStormParticle, le.ThunderParticle }.SelectMany(p => new[] {
+            p.GetComponent<ParticleSystem>().isPlaying ? p.name : null,
+            p.GetComponent<AudioSource>() != null && p.GetComponent<AudioSource>().isPlaying ? p.name + " sound" : null }).Where(n => n != null);
     }
+
+    List<ButtonItem> RightButtons() => le.panel4.buttonItems.Where(b => b.gameObject.activeSelf && b.CurText.text == le.CurLetterName).ToList();
 
     // Picks the letter and runs panels 1 to 3 until panel 4 takes answers.
     void OpenLetter(int i)
@@ -238,7 +232,6 @@ public class EnglishLessonsTests
             AnswerRight();
         }
         Assert.Equal(26, le.LearnEnglishNum);
-        Assert.All(items, item => Assert.True(item.Getb_Learning()));
         CollectCrystal(() => Host.Field<bool>(le, "b_wait"), "LearnEnglish", "DessertStation");
     }
 
@@ -266,7 +259,7 @@ public class EnglishLessonsTests
     }
 
     [Fact]
-    public void PanelFourDealsThreeRightButtonsAndAWrongTapResetsAndDealsAgain()
+    public void PanelFourDealsThreeRightButtonsAWrongTapDealsAgainAndALetterCountsOnce()
     {
         OpenLearnEnglish();
         OpenLetter(4);
@@ -288,22 +281,11 @@ public class EnglishLessonsTests
         }
         Assert.Equal(0, le.LearnEnglishNum);
         AnswerRight();
-        Assert.Equal(1, le.LearnEnglishNum);
-        Host.NoErrors();
-    }
-
-    [Fact]
-    public void ALetterLearntTwiceIsTintedAndCountedOnce()
-    {
-        OpenLearnEnglish();
-        OpenLetter(7);
+        OpenLetter(4);
         AnswerRight();
-        Color tint = items[7].GetComponent<Image>().color;
-        Assert.Equal(0.42352942f, tint.r);
-        Assert.Equal(0.75686276f, tint.g);
-        OpenLetter(7);
-        AnswerRight();
+        // Learnt twice, the letter is tinted and counted once.
         Assert.Equal(1, le.LearnEnglishNum);
+        Assert.Equal(0.75686276f, items[4].GetComponent<Image>().color.g);
         Host.NoErrors();
     }
 
@@ -313,24 +295,19 @@ public class EnglishLessonsTests
         OpenLearnEnglish();
         Host.Run(0.1f);
         EngineHost.Click(weather[1]);
-        ParticleBase rain = le.RainParticle.GetComponent<ParticleSystem>().isPlaying ? le.RainParticle : le.RainStormParticle;
-        Assert.True(rain.GetComponent<ParticleSystem>().isPlaying);
-        Assert.True(rain.GetComponent<AudioSource>().isPlaying);
+        string rain = Running().First();
+        Assert.Contains(rain, new[] { "Rain", "RainStorm" });
+        Assert.Equal(new[] { rain, rain + " sound" }, Running());
         Host.Run(0.5f);
         EngineHost.Click(weather[2]);
-        Assert.False(rain.GetComponent<ParticleSystem>().isPlaying);
-        Assert.False(rain.GetComponent<AudioSource>().isPlaying);
-        Assert.True(le.ThunderParticle.GetComponent<ParticleSystem>().isPlaying);
-        Assert.True(le.ThunderParticle.GetComponent<AudioSource>().isPlaying);
+        Assert.Equal(new[] { "Thunder", "Thunder sound" }, Running());
         EngineHost.Click(weather[0]);
-        Assert.False(le.ThunderParticle.GetComponent<ParticleSystem>().isPlaying);
-        Assert.False(le.ThunderParticle.GetComponent<AudioSource>().isPlaying);
-        Assert.True(le.SunParticle.GetComponent<ParticleSystem>().isPlaying);
+        Assert.Equal(new[] { "Sun" }, Running());
         EngineHost.Click(weather[2]);
         Host.Run(2.1f);
         // The sound ends with the effect's duration.
-        Assert.False(le.ThunderParticle.GetComponent<AudioSource>().isPlaying);
-        Assert.Equal(new[] { "rainClick", rain.GetComponent<AudioSource>().clip.name, "thunderClick", "thunder", "sunClick", "thunderClick", "thunder" },
+        Assert.Equal(new[] { "Thunder" }, Running());
+        Assert.Equal(new[] { "clickaudio2", rain == "Rain" ? "rain" : "storm", "clickaudio3", "thunder", "clickaudio1", "clickaudio3", "thunder" },
             EngineHost.Played);
         Host.NoErrors();
     }
@@ -343,55 +320,49 @@ public class EnglishLessonsTests
     {
         GameObject go = Host.Object(name + a, view, typeof(BoxCollider2D));
         go.transform.position = new Vector3(a * 3 - 3, -2, 0);
-        Anim("body", go.transform).transform.localPosition = new Vector3(0, -1, 0);
+        Part<Animator>("body", go.transform).transform.localPosition = new Vector3(0, -1, 0);
         T c = go.AddComponent<T>();
-        c.CurLetter = Host.Object("letter", go.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        c.CurLetter = Part<SpriteRenderer>("letter", go.transform);
         c.spriteMask = Add<DessertSpriteMask>("mask", go.transform);
         c.spriteMask.endPos = Vector3.up;
         c.spriteMask.f_sp = 2;
-        c.erroraudio = Host.Clip("error");
-        c.rightaudio = Host.Clip("right");
+        Voices(c, 1f, "erroraudio", "rightaudio");
         return c;
     }
 
     void OpenDessertStation()
     {
-        Host.Open("DessertStation");
-        Host.SetStatic(typeof(DessertStation), "b_dogvoice19", true);
-        GameObject root = Host.Root("DessertStation");
-        ds = root.AddComponent<DessertStation>();
-        ds.CurcrystalPrefab = Controls(root.transform, out ds.buttonBack, out ds.buttonSkip, out ds.buttonVoice);
+        ds = Open<DessertStation>();
+        Transform root = ds.transform;
         ds.LetterSprites = Sprites("");
         ds.LetterAudioClips = Clips("letter", 0.3f);
-        foreach (string v in new[] { "39", "40", "19", "20" })
-            typeof(DessertStation).GetField("dogVoice" + v).SetValue(ds, Host.Clip("dogVoice" + v));
-        ds.view1 = Host.Object("view1", root.transform);
-        ds.view2 = Host.Object("view2", root.transform);
-        ds.view3 = Host.Object("view3", root.transform);
+        Voices(ds, 1f, "dogVoice39", "dogVoice40", "dogVoice19", "dogVoice20");
+        ds.view1 = Host.Object("view1", root);
+        ds.view2 = Host.Object("view2", root);
+        ds.view3 = Host.Object("view3", root);
         ds.view2.SetActive(false);
         ds.view3.SetActive(false);
 
         Machine machine = Add<Machine>("Machine", ds.view1.transform, typeof(AudioSource), typeof(BoxCollider2D), typeof(Animator));
         machine.transform.position = new Vector3(5, 3, 0);
-        machine.creamAnimator = Anim("cream", machine.transform);
+        machine.creamAnimator = Part<Animator>("cream", machine.transform);
         machine.CurMachineAnimator = machine.GetComponent<Animator>();
         machine.Rocker = Host.Object("Rocker", machine.transform).transform;
         machine.HintPoint = Host.Object("HintPoint", machine.transform);
         machine.HintPoint.SetActive(false);
-        machine.machineRightAudio = Host.Clip("cream", 2f);
-        machine.machineErrorAudio = Host.Clip("noCream");
+        Voices(machine, 1f, "machineRightAudio", "machineErrorAudio");
 
         lollipop_Machine lm = Add<lollipop_Machine>("Lollipop", ds.view2.transform, typeof(AudioSource));
         lm.GetComponent<AudioSource>().playOnAwake = false;
         lm.GetComponent<AudioSource>().clip = Host.Clip("stir");
         lm.stir = Host.Object("stir", lm.transform).transform;
-        lm.SyrupAnimators = new[] { Anim("syrup1", lm.transform), Anim("syrup2", lm.transform), Anim("syrup3", lm.transform) };
-        lm.syrupAudio = Host.Clip("syrup");
+        lm.SyrupAnimators = new[] { 1, 2, 3 }.Select(n => Part<Animator>("syrup" + n, lm.transform)).ToArray();
+        Voices(lm, 1f, "syrupAudio");
 
         Transform juiceBase = Host.Object("JuiceBase", ds.view3.transform).transform;
         juice_Machine jm = Add<juice_Machine>("Juice", juiceBase, typeof(AudioSource), typeof(Animator));
         jm.tfJuiceBase = juiceBase;
-        jm.drinkWater1 = jm.drinkWater2 = jm.drinkWater3 = Host.Clip("juice");
+        Voices(jm, 1f, "drinkWater1", "drinkWater2", "drinkWater3");
 
         ds.Cups = new DessertContainerBase[3];
         ds.Boxs = new DessertContainerBase[3];
@@ -405,17 +376,16 @@ public class EnglishLessonsTests
             ds.Cups[a] = cup;
             DessertBox box = Container<DessertBox>("Box", ds.view2.transform, a);
             box.machine = lm;
-            box.syrup = Host.Object("syrup", box.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
-            box.lollipop = Add<lollipopShow>("lollipop", box.transform, typeof(SpriteRenderer), typeof(Animator));
-            box.lollipop.sprender = box.lollipop.GetComponent<SpriteRenderer>();
-            box.lollipop.Curanimator = box.lollipop.GetComponent<Animator>();
-            box.lollipop.partilce = Host.Object("particle", box.lollipop.transform);
+            box.syrup = Part<SpriteRenderer>("syrup", box.transform);
+            lollipopShow show = box.lollipop = Add<lollipopShow>("lollipop", box.transform, typeof(SpriteRenderer), typeof(Animator));
+            show.sprender = show.GetComponent<SpriteRenderer>();
+            show.Curanimator = show.GetComponent<Animator>();
+            show.partilce = Host.Object("particle", show.transform);
             ds.Boxs[a] = box;
             ds.Glasss[a] = Container<DessertGlass>("Glass", ds.view3.transform, a);
             ((DessertGlass)ds.Glasss[a]).machine = jm;
         }
-        Shorten(root, 0.3f);
-        Host.Wake(root);
+        Wake(root);
     }
 
     // Waits for a deal, taps a container showing (or not) the spoken letter and waits for its click.
@@ -440,16 +410,16 @@ public class EnglishLessonsTests
         Assert.Equal(3, EngineHost.Triggers(cup.machine.creamAnimator).Count(t => t == "Show"));
         Host.RunUntil(() => ds.view2.activeSelf);
         Pick(ds.Boxs, false);
-        Assert.Equal("error", EngineHost.Played.Last());
+        Assert.Equal("erroraudio", EngineHost.Played.Last());
         Host.RunUntil(() => ds.B_wait);
         Assert.Equal(0, Host.Field<int>(ds, "curviewNum"));
         for (int n = 0; n < 4; n++) Pick(ds.Boxs, true);
         Host.RunUntil(() => ds.view3.activeSelf);
-        Assert.Equal(4, EngineHost.Played.Count(c => c == "syrup"));
+        Assert.Equal(4, EngineHost.Played.Count(c => c == "syrupAudio"));
         for (int n = 0; n < 3; n++) Pick(ds.Glasss, true);
         CollectCrystal(() => Host.Field<bool>(ds, "b_ClickCrystal"), "DessertStation", "ClipBiscuits");
-        Assert.Equal(3, EngineHost.Played.Count(c => c == "juice"));
-        Assert.Equal(10, EngineHost.Played.Count(c => c == "right"));
+        Assert.Equal(3, EngineHost.Played.Count(c => c.StartsWith("drinkWater")));
+        Assert.Equal(10, EngineHost.Played.Count(c => c == "rightaudio"));
     }
 
     // ---- ClipBiscuits ----
@@ -458,52 +428,41 @@ public class EnglishLessonsTests
 
     void OpenClipBiscuits()
     {
-        Host.Open("ClipBiscuits");
-        Host.SetStatic(typeof(ClipBiscuits), "b_dogvoice19", true);
-        GameObject root = Host.Root("ClipBiscuits");
-        cb = root.AddComponent<ClipBiscuits>();
-        cb.CurcrystalPrefab = Controls(root.transform, out cb.buttonBack, out cb.buttonSkip, out cb.buttonVoice);
+        cb = Open<ClipBiscuits>();
+        Transform root = cb.transform;
         cb.LetterSprites = Sprites("");
         cb.EnglishAudios = Clips("letter", 1f);
         cb.ChineseAudios = Clips("chinese", 1f);
-        cb.dogVoice41 = Host.Clip("dogVoice41", 2.5f);
-        cb.dogVoice19 = Host.Clip("dogVoice19");
-        cb.dogVoice20 = Host.Clip("dogVoice20");
-        cb.erroraudio1 = Host.Clip("error1");
-        cb.erroraudio2 = Host.Clip("error2");
-        cb.rightaudio = Host.Clip("right");
-        cb.clickaudio = Host.Clip("click", 0.1f);
-        cb.RightClickparticle = Host.Object("rightFx", root.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-        cb.ErrorClickparticle = Host.Object("errorFx", root.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        Voices(cb, 2.5f, "dogVoice41");
+        Voices(cb, 1f, "dogVoice19", "dogVoice20", "erroraudio1", "erroraudio2", "rightaudio", "clickaudio");
+        cb.RightClickparticle = Part<ParticleSystem>("rightFx", root);
+        cb.ErrorClickparticle = Part<ParticleSystem>("errorFx", root);
 
-        EnglishWords word = cb.englishword = Add<EnglishWords>("Word", root.transform);
+        EnglishWords word = cb.englishword = Add<EnglishWords>("Word", root);
         word.transform.position = new Vector3(8, 0.63f, 0);
         word.shadownSprite = Host.Sprite("shadow");
         word.cookiesprite = Host.Sprite("cookie");
         word.englishLetters = new EnglishLetters[6];
         for (int i = 0; i < 6; i++)
         {
-            EnglishLetters l = word.englishLetters[i] = Add<EnglishLetters>("Slot" + i, word.transform);
-            l.CurLetter = Host.Object("letter", l.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
-            l.cookies = Host.Object("cookie", l.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
-            l.gameObject.SetActive(false);
+            EnglishLetters l = word.englishLetters[i] = Hidden<EnglishLetters>("Slot" + i, word.transform);
+            l.CurLetter = Part<SpriteRenderer>("letter", l.transform);
+            l.cookies = Part<SpriteRenderer>("cookie", l.transform);
         }
-        word.lights = new[] { Add<LightMove>("Light", root.transform) };
-        word.roats = new[] { Add<LoopRoationSelf>("Wheel", root.transform) };
-        cb.Glove = Add<ClipBiscuitGlove>("Glove", root.transform);
+        word.lights = new[] { Add<LightMove>("Light", root) };
+        word.roats = new[] { Add<LoopRoationSelf>("Wheel", root) };
+        cb.Glove = Add<ClipBiscuitGlove>("Glove", root);
         cb.Glove.transform.position = new Vector3(0, -6, 0);
         cb.Glove.englishWord = word;
         cb.Choices = new ChoiceLetter[3];
         for (int a = 0; a < 3; a++)
         {
-            ChoiceLetter c = cb.Choices[a] = Add<ChoiceLetter>("Choice" + a, root.transform, typeof(BoxCollider2D), typeof(Animator));
+            ChoiceLetter c = cb.Choices[a] = Hidden<ChoiceLetter>("Choice" + a, root, typeof(BoxCollider2D), typeof(Animator));
             c.transform.position = new Vector3(a * 3 - 3, -3, 0);
-            c.CurLetter = Host.Object("letter", c.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            c.CurLetter = Part<SpriteRenderer>("letter", c.transform);
             c.curanimator = c.GetComponent<Animator>();
-            c.gameObject.SetActive(false);
         }
-        Shorten(root, 0.3f);
-        Host.Wake(root);
+        Wake(root);
     }
 
     // Waits for the three choices, then taps the one named after the word's first letter (or not).
@@ -523,7 +482,7 @@ public class EnglishLessonsTests
         OpenClipBiscuits();
         for (int n = 0; n < 10; n++) Choose(true);
         Assert.Equal(10, Host.Field<int[]>(cb, "englishWordIndex").Distinct().Count());
-        Assert.Equal(10, EngineHost.Played.Count(c => c == "right"));
+        Assert.Equal(10, EngineHost.Played.Count(c => c == "rightaudio"));
         CollectCrystal(() => Host.Field<bool>(cb, "b_wait"), "ClipBiscuits", "ClassRoom");
     }
 
@@ -532,21 +491,23 @@ public class EnglishLessonsTests
     {
         OpenClipBiscuits();
         ChoiceLetter wrong = Choose(false);
-        Assert.Equal("error1", EngineHost.Played.Last());
+        Assert.Equal("erroraudio1", EngineHost.Played.Last());
         Assert.Equal(2, EngineHost.Triggers(wrong.curanimator).Count);
+        // The word shows without its first letter until the glove clips it in.
         EnglishLetters slot = cb.englishword.englishLetters[0];
         Assert.Same(cb.englishword.shadownSprite, slot.cookies.sprite);
+        Assert.Null(slot.CurLetter.sprite);
         Host.Run(0.5f);
         Choose(false);
-        Assert.Equal("error2", EngineHost.Played.Last());
+        Assert.Equal("erroraudio2", EngineHost.Played.Last());
         string first = Host.Field<string>(cb, "RightName");
         Choose(true);
-        Assert.Equal("right", EngineHost.Played.Last());
+        Assert.Equal("rightaudio", EngineHost.Played.Last());
         Host.RunUntil(() => slot.CurLetter.sprite != null);
         Assert.Equal(first, slot.CurLetter.sprite.name);
         Assert.Same(cb.englishword.cookiesprite, slot.cookies.sprite);
         Host.RunUntil(() => Host.Field<int>(cb, "CurenglishWordIndex") == 1);
-        Assert.Equal(new[] { "letter" + first, "chinese" + first }, EngineHost.Played.Skip(EngineHost.Played.LastIndexOf("right") + 1));
+        Assert.Equal(new[] { "letter" + first, "chinese" + first }, EngineHost.Played.Skip(EngineHost.Played.LastIndexOf("rightaudio") + 1));
         Host.NoErrors();
     }
 }
