@@ -4,25 +4,13 @@ using UnityEngine;
 
 namespace DragonBones
 {
-    public class EventObject
-    {
-        public string type;
-        public string name;
-        public Armature armature;
-        public AnimationState animationState;
-    }
+    public class EventObject { }
 
-    public class WorldClock
-    {
-        public float time;
-        public float timeScale = 1f;
-    }
+    public class WorldClock { }
 
     public class Armature
     {
-        public string name;
         public Animation animation;
-        public IArmatureProxy proxy;
     }
 
     public class AnimationState
@@ -59,7 +47,7 @@ namespace DragonBones
 
         public UnityArmatureComponent()
         {
-            armatureValue = new Armature { animation = new Animation(), proxy = this };
+            armatureValue = new Armature { animation = new Animation() };
         }
 
         public Armature armature { get { return armatureValue; } }

@@ -6,13 +6,12 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length { get { return frequency <= 0 ? 0f : (float)samples / frequency; } }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
         }
     }
 
@@ -24,15 +23,13 @@ namespace UnityEngine
         public bool playOnAwake = true;
         [NonSerialized] bool playing;
         [NonSerialized] double playStart;
-        [NonSerialized] double oneShotsEnd;
 
         public bool isPlaying
         {
             get
             {
                 if (!isActiveAndEnabled) return false;
-                bool main = playing && clip != null && (loop || Time.timeValue < playStart + clip.length);
-                return main || Time.timeValue < oneShotsEnd;
+                return playing && clip != null && (loop || Time.timeValue < playStart + clip.length);
             }
         }
 
@@ -49,17 +46,9 @@ namespace UnityEngine
             EngineHost.Played.Add(clip.name);
         }
 
-        public void PlayOneShot(AudioClip shot, float volumeScale = 1f)
-        {
-            if (!isActiveAndEnabled || shot == null) return;
-            oneShotsEnd = Math.Max(oneShotsEnd, Time.timeValue + shot.length);
-            EngineHost.Played.Add(shot.name);
-        }
-
         public void Stop()
         {
             playing = false;
-            oneShotsEnd = 0;
         }
 
         internal override void EngineEnabled() { if (playOnAwake) Play(); }

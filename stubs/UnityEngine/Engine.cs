@@ -437,7 +437,7 @@ namespace UnityEngine
             if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) return false;
             if (f.DeclaringType.Assembly == typeof(Engine).Assembly) return true;
             if (f.Name.Contains("k__BackingField")) return false;
-            return f.IsPublic || f.IsDefined(typeof(SerializeField));
+            return f.IsPublic;
         }
 
         static void CopyFields(object from, object to, Dictionary<object, object> map)
@@ -448,7 +448,7 @@ namespace UnityEngine
                 {
                     if (!Serialized(f)) continue;
                     object v = f.GetValue(from);
-                    if (v != null && !Copyable(v.GetType()) && !(v is UnityEventBase)) continue;
+                    if (v != null && !Copyable(v.GetType()) && !(v is UnityEvent)) continue;
                     f.SetValue(to, CloneValue(v, map));
                 }
             }
@@ -479,7 +479,7 @@ namespace UnityEngine
                 foreach (object e in list) copy.Add(CloneValue(e, map));
                 return copy;
             }
-            if (v is UnityEventBase ev) return ev.CloneFor(map);
+            if (v is UnityEvent ev) return ev.CloneFor(map);
             object obj = RuntimeHelpers.GetUninitializedObject(v.GetType());
             CopyFields(v, obj, map);
             return obj;

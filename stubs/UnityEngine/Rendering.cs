@@ -19,13 +19,12 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
+        float pixelsPerUnit;
         internal Vector2 worldSize { get { return new Vector2(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit); } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture.name };
+            return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture.name };
         }
     }
 
@@ -36,9 +35,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
-        public Color color = Color.white;
-        public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
+        public Material(Shader shader) { name = shader == null ? "" : shader.name; }
     }
 
     public class Font : Object { }
@@ -55,7 +52,7 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
     }
 
     public class LineRenderer : Renderer
@@ -102,11 +99,7 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal string state;
-        internal double since;
         public float length { get; internal set; }
-        public float normalizedTime { get { return length <= 0 ? 0 : (float)((Time.timeValue - since) / length); } }
-        public bool IsName(string name) { return state == name; }
     }
 
     public class Animator : Behaviour
@@ -115,8 +108,6 @@ namespace UnityEngine
         internal float stateLength = 1f;
         [NonSerialized] internal readonly List<string> triggers = new List<string>();
         [NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        [NonSerialized] string state = "";
-        [NonSerialized] double stateSince;
 
         public static int StringToHash(string name)
         {
@@ -135,15 +126,9 @@ namespace UnityEngine
         public void SetBool(int id, bool value) { SetBool(NameOf(id), value); }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
         public bool GetBool(int id) { return GetBool(NameOf(id)); }
-        public void Play(string stateName)
-        {
-            state = stateName;
-            stateSince = Time.timeValue;
-        }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { state = state, since = stateSince, length = stateLength };
+            return new AnimatorStateInfo { length = stateLength };
         }
     }
 }

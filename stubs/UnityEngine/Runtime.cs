@@ -26,7 +26,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public static class Input
     {
@@ -47,7 +47,6 @@ namespace UnityEngine
         }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 
         internal static void Dispatch()
@@ -144,7 +143,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         float? aspectValue;
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public float aspect { get { return aspectValue ?? (float)Screen.width / Screen.height; } set { aspectValue = value; } }
 
@@ -183,7 +181,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
 
         public BoxCollider2D()
         {
@@ -203,8 +201,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public static class Physics2D
@@ -212,7 +208,7 @@ namespace UnityEngine
         // Only the point query (a zero direction) is modelled: every collider containing the origin.
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
         {
-            return Hits(origin).Select(c => new RaycastHit2D { collider = c, point = origin }).ToArray();
+            return Hits(origin).Select(c => new RaycastHit2D { collider = c }).ToArray();
         }
 
         internal static List<Collider2D> Hits(Vector2 point)

@@ -23,7 +23,6 @@ namespace UnityEngine
         public Transform root { get { return parentValue == null ? this : parentValue.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
         public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
         public Transform Find(string n)
@@ -96,12 +95,6 @@ namespace UnityEngine
             }
             Engine.ActivationChanged(gameObject, was);
         }
-        public void SetAsLastSibling()
-        {
-            if (parentValue == null) return;
-            parentValue.children.Remove(this);
-            parentValue.children.Add(this);
-        }
 
         internal void CopyLocal(Transform from)
         {
@@ -120,6 +113,5 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
     }
 }

@@ -1,56 +1,28 @@
 // Stand-in for Unity's events and UI components (UnityEngine.Events, .EventSystems, .UI).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    public abstract class UnityEventBase
-    {
-        internal abstract UnityEventBase CloneFor(Dictionary<object, object> map);
-
-        // Listeners aimed at objects inside a cloned hierarchy are aimed at their clones.
-        internal static List<D> Remap<D>(List<D> from, Dictionary<object, object> map) where D : Delegate
-        {
-            List<D> to = new List<D>();
-            foreach (D d in from)
-            {
-                to.Add(d.Target != null && map.TryGetValue(d.Target, out object t) ? (D)Delegate.CreateDelegate(typeof(D), t, d.Method) : d);
-            }
-            return to;
-        }
-    }
-
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
         public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
-        internal override UnityEventBase CloneFor(Dictionary<object, object> map)
+
+        // Listeners aimed at objects inside a cloned hierarchy are aimed at their clones.
+        internal UnityEvent CloneFor(Dictionary<object, object> map)
         {
             UnityEvent e = (UnityEvent)Activator.CreateInstance(GetType(), true);
-            e.calls = Remap(calls, map);
-            return e;
-        }
-    }
-
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in calls.ToArray()) a(arg0); }
-        internal override UnityEventBase CloneFor(Dictionary<object, object> map)
-        {
-            UnityEvent<T0> e = (UnityEvent<T0>)Activator.CreateInstance(GetType(), true);
-            e.calls = Remap(calls, map);
+            foreach (UnityAction a in calls)
+            {
+                e.calls.Add(a.Target != null && map.TryGetValue(a.Target, out object t) ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), t, a.Method) : a);
+            }
             return e;
         }
     }
@@ -105,19 +77,7 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public class ToggleEvent : UnityEvent<bool> { }
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        bool on = true;
-        public bool isOn
-        {
-            get { return on; }
-            set
-            {
-                if (on == value) return;
-                on = value;
-                onValueChanged.Invoke(value);
-            }
-        }
+        public bool isOn = true;
     }
 
     public class ScrollRect : UIBehaviour
