@@ -54,15 +54,9 @@ public class EnglishLessonsTests
         back.BackSceneName = "ClassRoom";
         ButtonSkip skip = Add<ButtonSkip>("ButtonSkip", root, typeof(Button), typeof(Image), typeof(Animator));
         skip.GetComponent<Animator>().enabled = false;
-        GameObject crystal = Host.Prefab("CurCrystal", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator));
+        GameObject crystal = Host.Crystal();
         crystal.transform.position = new Vector3(0, 0, -1);
-        CurCryStal cc = crystal.AddComponent<CurCryStal>();
-        cc.curAnima = crystal.GetComponent<Animator>();
-        cc.curAnima.enabled = false;
-        EngineHost.SetStateLength(cc.curAnima, 0.3f);
-        cc.Loop = Part<ParticleSystem>("Loop", crystal.transform);
-        cc.CurCrystalSpriteRenderer = crystal.GetComponent<SpriteRenderer>();
-        cc.GetcrystalAudio = Host.Clip("getCrystal");
+        EngineHost.SetStateLength(crystal.GetComponent<Animator>(), 0.3f);
         object[] parts = { back, skip, Add<ButtonVoice>("ButtonVoice", root, typeof(Button), typeof(Image)), crystal };
         string[] fields = { "buttonBack", "buttonSkip", "buttonVoice", "CurcrystalPrefab" };
         for (int i = 0; i < 4; i++) typeof(T).GetField(fields[i])?.SetValue(lesson, parts[i]);

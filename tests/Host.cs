@@ -57,6 +57,19 @@ static class Host
         return Object(name, holder.transform, components);
     }
 
+    // The lessons' crystal prefab, with the parts CurCryStal reads.
+    public static GameObject Crystal()
+    {
+        GameObject c = Prefab("CurCrystal", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator), typeof(WelvoNix.CurCryStal));
+        WelvoNix.CurCryStal crystal = c.GetComponent<WelvoNix.CurCryStal>();
+        crystal.curAnima = c.GetComponent<Animator>();
+        crystal.curAnima.enabled = false;
+        crystal.CurCrystalSpriteRenderer = c.GetComponent<SpriteRenderer>();
+        crystal.Loop = Object("Loop", c.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        crystal.GetcrystalAudio = Clip("getcrystal");
+        return c;
+    }
+
     public static AudioClip Clip(string name, float seconds = 1f)
     {
         return AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false);

@@ -117,13 +117,7 @@ public class LessonControlsTests
         all.text_x = Host.Object("x", all.transform, typeof(Image)).GetComponent<Image>();
         Host.Wake(root);
 
-        GameObject prefab = Host.Prefab("Curcrystal", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator));
-        CurCryStal proto = prefab.AddComponent<CurCryStal>();
-        proto.curAnima = prefab.GetComponent<Animator>();
-        proto.curAnima.enabled = false;
-        proto.CurCrystalSpriteRenderer = prefab.GetComponent<SpriteRenderer>();
-        proto.Loop = Host.Object("Loop", prefab.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-        proto.GetcrystalAudio = Host.Clip("getcrystal");
+        GameObject prefab = Host.Crystal();
         prefab.transform.localScale = new Vector3(0.1f, 0.1f, 1);
         CurCryStal crystal = Object.Instantiate(prefab).GetComponent<CurCryStal>();
         Host.Run(1f);

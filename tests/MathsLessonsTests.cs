@@ -51,14 +51,7 @@ public class MathsLessonsTests
             else if (f.Name == "NumSprites") f.SetValue(lesson, Enumerable.Range(0, 10).Select(i => Host.Sprite("n" + i)).ToArray());
             else if (f.Name == "CurcrystalPrefab")
             {
-                GameObject go = Host.Prefab("CurCrystal", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator), typeof(CurCryStal));
-                CurCryStal c = go.GetComponent<CurCryStal>();
-                c.CurCrystalSpriteRenderer = go.GetComponent<SpriteRenderer>();
-                c.curAnima = go.GetComponent<Animator>();
-                c.curAnima.enabled = false;
-                c.Loop = Host.Object("Loop", go.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-                c.GetcrystalAudio = Host.Clip("GetcrystalAudio");
-                f.SetValue(lesson, go);
+                f.SetValue(lesson, Host.Crystal());
             }
         }
     }

@@ -31,18 +31,6 @@ public class PinyinLessonsTests
         voice = Host.Object("ButtonVoice", root.transform, typeof(Image), typeof(Button), typeof(ButtonVoice)).GetComponent<ButtonVoice>();
     }
 
-    GameObject Crystal()
-    {
-        GameObject c = Host.Prefab("CurCrystal", typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Animator), typeof(CurCryStal));
-        CurCryStal crystal = c.GetComponent<CurCryStal>();
-        crystal.curAnima = c.GetComponent<Animator>();
-        crystal.curAnima.enabled = false;
-        crystal.CurCrystalSpriteRenderer = c.GetComponent<SpriteRenderer>();
-        crystal.Loop = Host.Object("Loop", c.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-        crystal.GetcrystalAudio = Host.Clip("getcrystal");
-        return c;
-    }
-
     AudioClip Voice(string name)
     {
         voices.Add(name);
@@ -143,7 +131,7 @@ public class PinyinLessonsTests
         LearnFinals l = root.AddComponent<LearnFinals>();
         l.buttonBack = back;
         l.buttonSkip = skip;
-        l.CurcrystalPrefab = Crystal();
+        l.CurcrystalPrefab = Host.Crystal();
         l.mask = Host.Object("mask", root.transform);
         l.mask.SetActive(false);
         l.ResItems = new[] { Item<ResItem1>("ResItem1"), Item<ResItem4>("ResItem4") };
@@ -166,7 +154,7 @@ public class PinyinLessonsTests
         LearnInitials l = root.AddComponent<LearnInitials>();
         l.buttonBack = back;
         l.buttonSkip = skip;
-        l.CurcrystalPrefab = Crystal();
+        l.CurcrystalPrefab = Host.Crystal();
         l.mask = Host.Object("mask", root.transform);
         l.mask.SetActive(false);
         l.ResItems = new[] { Item<ResItem1>("ResItem1"), Item<ResItem4>("ResItem4") };
@@ -255,7 +243,7 @@ public class PinyinLessonsTests
         m.buttonBack = back;
         m.buttonSkip = skip;
         m.buttonVoice = voice;
-        m.CurcrystalPrefab = Crystal();
+        m.CurcrystalPrefab = Host.Crystal();
         m.m_camera = cam;
         m.BackGround = Host.Object("BackGround", root.transform);
         for (int i = 0; i < 10; i++) Host.Object("bg" + i, m.BackGround.transform).SetActive(i < 2);
@@ -366,7 +354,7 @@ public class PinyinLessonsTests
         r.buttonBack = back;
         r.buttonSkip = skip;
         r.buttonVoice = voice;
-        r.CurcrystalPrefab = Crystal();
+        r.CurcrystalPrefab = Host.Crystal();
         r.m_camera = cam;
         r.bg = Points("bg", 0, 0).Select(t => t.gameObject).ToArray();
         for (int i = 2; i < 10; i++) r.bg[i].SetActive(false);
