@@ -323,6 +323,12 @@ public class MathsLessonsTests
         for (int round = 0; round < 10; round++)
         {
             Ask(sub);
+            // The animal has taken the subtrahend away, so the whole items left are the answer.
+            bool squirrel = round < 5;
+            int s = Value(sub, (squirrel ? sub.SuqirrelReduction : sub.MouseReduction).sprite);
+            Transform[] items = (squirrel ? sub.Allpinecones : sub.AllCheese).transform.Cast<Transform>().ToArray();
+            Assert.Equal(Value(sub, (squirrel ? sub.SquirrelMinuend : sub.MouseMinuend).sprite) - s, items.Count(t => t.GetChild(0).gameObject.activeInHierarchy));
+            Assert.Equal(s, items.Count(t => t.GetChild(1).gameObject.activeInHierarchy));
             if (round >= 5)
             {
                 // The mouse is back at its walking height, and the cheese row keeps its base.

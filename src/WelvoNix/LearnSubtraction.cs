@@ -435,13 +435,13 @@ namespace WelvoNix
                 yield return new WaitForSeconds(0.1f);
             }
 
-            // The squirrel takes away as many pinecones as the difference, so the difference left
-            // behind equals the subtrahend count it shows... the answer card uses SquirrelPoorNum.
+            // The squirrel takes away the subtrahend, so the difference is left behind; the answer
+            // card uses SquirrelPoorNum.
             SquirrelPoorNum = SquirrelMinuendNum - SuqirrelReductionNum;
             // Distinct random child indices in 0..minuend-1, one per pinecone taken.
-            int[] Curindex = Curindex = BranoNex.MyExtension.GetRandoms(SquirrelPoorNum, 0, SquirrelMinuendNum);
+            int[] Curindex = Curindex = BranoNex.MyExtension.GetRandoms(SuqirrelReductionNum, 0, SquirrelMinuendNum);
             Debug.Log("Curindex:" + Curindex.Length);
-            for (int i = 0; i < SquirrelPoorNum; i++)
+            for (int i = 0; i < SuqirrelReductionNum; i++)
             {
                 SquirrelArmature.animation.Play("run");
                 // One frame lets DragonBones switch to "run" before the move starts.
@@ -507,8 +507,8 @@ namespace WelvoNix
             }
 
             MousePoorNum = MouseMinuendNum - MouseReductionNum;
-            int[] Curindex = Curindex = BranoNex.MyExtension.GetRandoms(MousePoorNum, 0, MouseMinuendNum);
-            for (int i = 0; i < MousePoorNum; i++)
+            int[] Curindex = Curindex = BranoNex.MyExtension.GetRandoms(MouseReductionNum, 0, MouseMinuendNum);
+            for (int i = 0; i < MouseReductionNum; i++)
             {
                 MouseArmature.animation.Play("run");
                 yield return null;
