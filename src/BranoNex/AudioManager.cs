@@ -86,13 +86,13 @@ public class AudioManager : MonoBehaviour {
 				}
 				if (index != AudioComponents [_type].Count) {
 					AudioComponents[_type][index].clip = _clip;
+					AudioComponents[_type][index].volume = _volume;
 					AudioComponents [_type] [index].Play ();
 				} else {
 					AudioSource soundsource = gameObject.AddComponent<AudioSource> ();
 					AudioComponents[_type].Add(soundsource);
 					soundsource.playOnAwake = false;
 					soundsource.clip = _clip;
-					// Reused sources keep their first volume; only new ones take _volume.
 					soundsource.volume = _volume;
 					soundsource.loop = false;
 					soundsource.Play ();
@@ -120,6 +120,7 @@ public class AudioManager : MonoBehaviour {
 				}
 				if (index != AudioComponents [_type].Count) {
 					AudioComponents[_type][index].clip = _clip;
+					AudioComponents[_type][index].volume = _volume;
 					AudioComponents [_type] [index].Play ();
 				} else {
 					AudioSource soundsource = gameObject.AddComponent<AudioSource> ();
@@ -167,9 +168,11 @@ public class AudioManager : MonoBehaviour {
 	/// 清空声音播放
 	/// </summary>
 	public void ClearAudioComponents(){
-		// Starts at 1 to skip KeyList[0], which is BGM only when music played first; otherwise the
-		// first type added is skipped instead.
-		for (int i = 1; i < KeyList.Count; i++) {
+		// BGM is skipped, whatever the order the channels were added in.
+		for (int i = 0; i < KeyList.Count; i++) {
+			if (KeyList [i] == AudioType.BGM) {
+				continue;
+			}
 			for (int j = 0; j < AudioComponents [KeyList [i]].Count; j++) {
 				if (AudioComponents [KeyList [i]] [j].enabled && AudioComponents [KeyList [i]] [j].isPlaying) {
 					AudioComponents [KeyList [i]] [j].Stop ();
@@ -182,10 +185,13 @@ public class AudioManager : MonoBehaviour {
 	/// 每隔5帧检测AudioSource  播放完毕后禁用组件
 	/// </summary>
 	private void Update() {
-		// Every 5 frames, sources that have finished are disabled so Play can reuse them; index 0
-		// is skipped as in ClearAudioComponents.
+		// Every 5 frames, sources that have finished are disabled so Play can reuse them; BGM is
+		// skipped as in ClearAudioComponents.
 		if (Time.frameCount % 5 == 0) {
-			for (int i = 1; i < KeyList.Count; i++) {
+			for (int i = 0; i < KeyList.Count; i++) {
+				if (KeyList [i] == AudioType.BGM) {
+					continue;
+				}
 				for (int j = 0; j < AudioComponents [KeyList [i]].Count; j++) {
 					if (AudioComponents [KeyList [i]] [j].enabled && !AudioComponents [KeyList [i]] [j].isPlaying) {
 						AudioComponents [KeyList [i]] [j].enabled = false;

@@ -671,7 +671,7 @@ namespace BranoNex
         /// 打乱数组
         /// </summary>
         /// <param name="b">是否改变物体位置</param>
-        static public void Out_of_order<T>(T[] objsArray, bool b = false) where T : Transform, new()
+        static public void Out_of_order<T>(T[] objsArray, bool b = false) where T : Transform
         {
             // Performs length-1 random swaps of two distinct indices; this is not a uniform
             // shuffle. Arrays of length 0 or 1 are untouched.

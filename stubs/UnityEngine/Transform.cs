@@ -14,6 +14,8 @@ namespace UnityEngine
         Quaternion lr = Quaternion.identity;
         Vector3 ls = Vector3.one;
 
+        internal Transform() { }
+
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
