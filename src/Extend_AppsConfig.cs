@@ -29,6 +29,7 @@ public class Extend_AppsConfig
         // A null resolver stops the parser from fetching external DTDs or entities.
         appsConfig.XmlResolver = null;
         appsConfig.InnerXml = www.text;
+        www.Dispose();
     }
 
     /// <summary>

@@ -46,6 +46,7 @@ public class Extend_ScrollViewAppsItem : MonoBehaviour
         UnityWebRequest request = UnityWebRequestTexture.GetTexture(Extend_AppsConfig.iconPrefabPath + "/" + iconName);
         yield return request.Send();
         Texture2D textureLoaded = DownloadHandlerTexture.GetContent(request);
+        request.Dispose();
 
         Sprite newSprite = Sprite.Create(textureLoaded, new Rect(0, 0, textureLoaded.width, textureLoaded.height), new Vector2(0.5f, 0.5f));
         imageIcon.sprite = newSprite;

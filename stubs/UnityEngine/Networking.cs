@@ -5,7 +5,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly int frame;
         public byte[] bytes { get; private set; }
@@ -26,6 +26,9 @@ namespace UnityEngine
                 error = e.Message;
             }
         }
+
+        // Releases the downloaded bytes.
+        public void Dispose() { bytes = null; }
     }
 }
 
@@ -62,7 +65,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public string url { get; private set; }
         public string error { get; private set; }
@@ -91,6 +94,9 @@ namespace UnityEngine.Networking
             isDone = true;
             return new UnityWebRequestAsyncOperation { frame = Time.frameCount };
         }
+
+        // Releases the downloaded data; a texture already taken from it stays.
+        public void Dispose() { if (downloadHandler != null) downloadHandler.data = null; }
     }
 
     public static class UnityWebRequestTexture
