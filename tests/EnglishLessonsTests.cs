@@ -382,11 +382,15 @@ public class EnglishLessonsTests
         Wake(root);
     }
 
-    // Waits for a deal, taps a container showing (or not) the spoken letter and waits for its click.
-    void Pick(DessertContainerBase[] set, bool right)
+    // Waits for a deal, taps a container showing (or not) the spoken letter and waits for its click;
+    // another container tapped during that click is ignored.
+    void Pick(DessertContainerBase[] set, bool right, bool tapAnother = false)
     {
         Host.RunUntil(() => ds.B_wait);
-        EngineHost.Tap(set.First(c => (c.CurLetterName == ds.RightName) == right).transform.position);
+        DessertContainerBase picked = set.First(c => (c.CurLetterName == ds.RightName) == right);
+        EngineHost.Tap(picked.transform.position);
+        if (tapAnother) EngineHost.Tap(set.First(c => c != picked).transform.position);
+        Assert.Same(picked, ds.CurDessert);
         Host.RunUntil(() => !ds.B_wait);
     }
 
@@ -410,7 +414,7 @@ public class EnglishLessonsTests
         for (int n = 0; n < 4; n++) Pick(ds.Boxs, true);
         Host.RunUntil(() => ds.view3.activeSelf);
         Assert.Equal(4, EngineHost.Played.Count(c => c == "syrupAudio"));
-        for (int n = 0; n < 3; n++) Pick(ds.Glasss, true);
+        for (int n = 0; n < 3; n++) Pick(ds.Glasss, true, n == 0);
         CollectCrystal(() => Host.Field<bool>(ds, "b_ClickCrystal"), "DessertStation", "ClipBiscuits");
         Assert.Equal(3, EngineHost.Played.Count(c => c.StartsWith("drinkWater")));
         Assert.Equal(10, EngineHost.Played.Count(c => c == "rightaudio"));

@@ -128,9 +128,10 @@ public class LessonControlsTests
         Assert.False(crystal.GetComponent<BoxCollider2D>().enabled);
         Assert.False(crystal.Loop.gameObject.activeSelf);
         Assert.True(crystal.curAnima.enabled);
-        Host.Run(1f);
+        // The flight at speed 8 is not held back by the bob.
+        Host.Run(0.78f);
         Assert.Equal(new Vector3(5.25f, 3.12f, 0), crystal.transform.position);
-        Host.Run(0.2f);
+        Host.Run(0.42f);
         SaveManager.GetInstance().LoadPermanentData();
         Assert.Equal(5, SaveManager.GetInstance().PermanentData.iAllcrystal);
         Assert.Equal("5", all.CurAllcrystal.text);

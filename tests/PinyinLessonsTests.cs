@@ -342,6 +342,14 @@ public class PinyinLessonsTests
         Assert.Equal("error1", EngineHost.Played.Last(c => c.StartsWith("error")));
         Climb(m);
         AssertMountainRound(m, 1);
+        // A falling stone tapped while the tones wait is no tone: the monkey falls, it does not cross.
+        Host.RunUntil(() => Waiting(m));
+        StoneOptions stone = m.stoneOptions.First(s => s.CurPyName == Heard().TrimEnd('0'));
+        EngineHost.Tap(stone.transform.position);
+        Host.RunUntil(() => Waiting(m));
+        EngineHost.Tap(m.stoneOptions.First(s => s != stone && s.gameObject.activeSelf).transform.position);
+        Host.RunUntil(() => m.Monkey.transform.position.y <= -8f + 1e-4f);
+        AssertMountainRound(m, 1);
         Host.NoErrors();
     }
 

@@ -41,21 +41,23 @@ public class SharedPartsTests
     }
 
     [Fact]
-    public void AudioClearAndRecyclingSkipTheFirstChannelAdded()
+    public void AudioClearAndRecyclingSkipOnlyTheBgmWhateverItsOrder()
     {
         AudioManager audio = OpenAudio();
-        audio.Play(AudioType.sound, Host.Clip("sound", 5f));
+        audio.Play(AudioType.sound, Host.Clip("sound", 0.5f));
         audio.Play(AudioType.Voice, Host.Clip("voice", 5f));
         audio.Play(AudioType.BGM, Host.Clip("bgm", 5f));
         AudioSource[] sources = audio.GetComponents<AudioSource>();
+        Host.Run(0.7f);
+        Assert.False(sources[0].enabled);
         audio.ClearAudioComponents();
-        Assert.True(sources[0].isPlaying);
-        Assert.False(sources[1].enabled || sources[1].isPlaying || sources[2].enabled);
+        Assert.True(sources[2].enabled && sources[2].isPlaying);
+        Assert.False(sources[1].enabled || sources[1].isPlaying);
 
-        Host.Run(5.2f);
-        Assert.True(sources[0].enabled);
         audio.Play(AudioType.sound, Host.Clip("again", 1f));
-        Assert.Equal(4, audio.GetComponents<AudioSource>().Length);
+        audio.Play(AudioType.Voice, Host.Clip("again", 1f));
+        Assert.Equal(3, audio.GetComponents<AudioSource>().Length);
+        Assert.True(sources[0].isPlaying && sources[1].isPlaying);
         Host.NoErrors();
     }
 
@@ -155,6 +157,25 @@ public class SharedPartsTests
         Assert.Equal(1f, seen.Min(p => p.x), 4);
         Assert.Equal(1.25f, seen.Max(p => p.x), 4);
         Assert.All(seen, p => Assert.Equal(2f, p.y));
+        Host.NoErrors();
+    }
+
+    [Fact]
+    public void CloudTurnsOnceAtABoundWhenTheNextFrameIsShorter()
+    {
+        Host.Open("Game");
+        GameObject root = Host.Root("cloud");
+        CloudMove cloud = root.AddComponent<CloudMove>();
+        cloud.FirstX = 0;
+        cloud.SecondX = 1;
+        cloud.speed = 1;
+        root.transform.position = new Vector3(0.9f, 0, 0);
+        Host.Wake(root);
+
+        EngineHost.Step(0.2f);
+        EngineHost.Step(0.05f);
+        EngineHost.Step(0.05f);
+        Assert.Equal(1f, root.transform.position.x, 4);
         Host.NoErrors();
     }
 

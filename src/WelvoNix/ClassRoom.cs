@@ -582,6 +582,11 @@ namespace WelvoNix
         /// </summary>
         void Button_bookOpenFuc()
         {
+            // A page turn still running would show its tiles again over the closed book.
+            if (!b_btnNext)
+            {
+                return;
+            }
             DigitalThansizeAdditionSubtractionRemoveButtonClick();
             Button_bookOpening.onClick.RemoveListener(Button_bookOpenFuc);
             Mask.GetComponent<Button>().onClick.RemoveListener(ButtonMaskFuc);
@@ -601,6 +606,10 @@ namespace WelvoNix
         }
         void ButtonMaskFuc()
         {
+            if (!b_btnNext)
+            {
+                return;
+            }
             DigitalThansizeAdditionSubtractionRemoveButtonClick();
             Button_bookOpening.onClick.RemoveListener(Button_bookOpenFuc);
             Mask.GetComponent<Button>().onClick.RemoveListener(ButtonMaskFuc);

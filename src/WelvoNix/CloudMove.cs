@@ -20,12 +20,12 @@ namespace WelvoNix
         {
             transform.Translate(direct * speed * Time.deltaTime);
             // Reverses only after crossing a bound, so the cloud may overshoot by one frame's
-            // travel.
-            if (transform.position.x >= SecondX)
+            // travel; it turns only while still heading out, so it never turns twice at a bound.
+            if (transform.position.x >= SecondX && direct.x > 0)
             {
                 direct = -direct;
             }
-            else if (transform.position.x <= FirstX)
+            else if (transform.position.x <= FirstX && direct.x < 0)
             {
                 direct = -direct;
             }

@@ -69,6 +69,8 @@ public class CurCryStal : MonoBehaviour {
 		// rather than a stale one.
 		yield return null;
 
+		// The bob stops so it does not pull against the flight.
+		b_move = false;
 		StartCoroutine (transform.MoveTo (destPos2, 8));
 		yield return new WaitForSeconds (curAnima.GetCurrentAnimatorStateInfo(0).length);
 		// The count is saved to disk on every collected crystal.

@@ -28,7 +28,7 @@ namespace WelvoNix{
 		void OnMouseUp(){
 			// Taps count only while the station is waiting for an answer, so taps during
 			// animations or between turns are ignored.
-			if (dessertStation.B_wait && b_click) {
+			if (dessertStation.B_wait && b_click && dessertStation.CurDessert == null) {
 				b_click = false;
 				dessertStation.CurDessert = this;
 				StartCoroutine(Click());
@@ -59,7 +59,7 @@ namespace WelvoNix{
 		{
 			CurLetter.gameObject.SetActive(true);
 			yield return box.MoveTo(destpos,f_sp);
-			boxAnimator.SetTrigger(HashCode_Click);
+			boxAnimator.SetTrigger(HashCode_Show);
 			// One frame is skipped so the animator has entered the triggered state before its
 			// length is read.
 			yield return null;

@@ -17,7 +17,7 @@ namespace WelvoNix{
 			curCupAnimator = transform.GetChild (0).GetComponent<Animator> ();
 		}
 		void OnMouseUp(){
-			if (dessertStation.B_wait && b_click) {
+			if (dessertStation.B_wait && b_click && dessertStation.CurDessert == null) {
 				b_click = false;
 				dessertStation.CurDessert = this;
 				StartCoroutine (Click ());

@@ -67,7 +67,7 @@ namespace WelvoNix{
 			}
 		}
 		void OnMouseUp(){
-			if (dessertStation.B_wait && b_click) {
+			if (dessertStation.B_wait && b_click && dessertStation.CurDessert == null) {
 				b_click = false;
 				dessertStation.CurDessert = this;
 				StartCoroutine(Click());

@@ -216,9 +216,8 @@ namespace WelvoNix
                 while (b_wait)
                     yield return null;
 
-                // This assumes the tapped tile is the hinted one at curlistIndex. A tap on another
-                // tile still triggers this tile's animator.
-                Panelfinals[curlistIndex].GetComponent<Animator>().SetTrigger(HashCode_One);
+                // The tapped tile plays its animation, whether or not it is the hinted one.
+                CurFinalSpRender.GetComponent<Animator>().SetTrigger(HashCode_One);
 
                 //产生四个资源
                 mask.SetActive(true);

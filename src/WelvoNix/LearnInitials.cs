@@ -188,8 +188,8 @@ namespace WelvoNix
                 while (b_wait)
                     yield return null;
 
-                // Triggers the hinted tile at curlistIndex, even if a different tile was tapped.
-                PanelInitals[curlistIndex].GetComponent<Animator>().SetTrigger(HashCode_One);
+                // Triggers the tapped tile, whether or not it is the hinted one.
+                CurInitialSpRender.GetComponent<Animator>().SetTrigger(HashCode_One);
 
 
                 //产生一个资源

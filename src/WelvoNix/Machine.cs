@@ -57,8 +57,8 @@ namespace WelvoNix
             Curaudio.clip = machineRightAudio;
             Curaudio.Play();
             creamAnimator.SetTrigger(HashCode_Show);
-            // No one-frame wait before reading the state length here, so the length may still be
-            // that of the state before Show.
+            // One frame lets the animator enter Show before its length is read.
+            yield return null;
             yield return new WaitForSeconds(creamAnimator.GetCurrentAnimatorStateInfo(0).length);
         }
         public IEnumerator NonCreatCream()
@@ -89,6 +89,7 @@ namespace WelvoNix
             // The rocker is turned to 30 degrees while the cream exits.
             Rocker.SetlocalEulerAnglesZ(30);
             creamAnimator.SetTrigger(HashCode_Exit);
+            yield return null;
             yield return new WaitForSeconds(creamAnimator.GetCurrentAnimatorStateInfo(0).length);
         }
     }

@@ -252,6 +252,8 @@ namespace WelvoNix
                 ButtonVoiceAudio_CurClip = stoneOptions[stoneOptionIndex].curVoices[iTone];
                 yield return new WaitForSeconds(stoneOptions[stoneOptionIndex].curVoices[iTone].length);
 
+                // Only a tone picked in this round lets the monkey cross.
+                b_ToneChoice = false;
                 b_wait = true;
                 while (b_wait)
                 {
