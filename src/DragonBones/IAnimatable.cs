@@ -8,7 +8,7 @@ namespace DragonBones
     /// </summary>
     /// <see cref="DragonBones.WorldClock"/>
     /// <version>DragonBones 3.0</version>
-    public interface IAnimateble
+    public interface IAnimatable
     {
         /// <summary>
         /// - Advance the time.
