@@ -15,7 +15,7 @@ namespace WelvoNix
         /// True means alive; Death clears it so the next Exit just hides the soldier, and Exit
         /// always sets it back.
         /// </summary>
-        bool b_death = true;
+        bool b_alive = true;
 
         public override IEnumerator attack()
         {
@@ -42,12 +42,12 @@ namespace WelvoNix
             // Plays once; the extra 0.5 s holds the last frame before the soldier is marked dead.
             CurArmature.animation.Play("die", 1);
             yield return new WaitForSeconds(CurArmature.animation.lastAnimationState.totalTime + 0.5f);
-            b_death = false;
+            b_alive = false;
         }
 
         public override IEnumerator Exit()
         {
-            if (!b_death)
+            if (!b_alive)
             {
                 yield return new WaitForSeconds(0.5f);
                 gameObject.SetActive(false);
@@ -72,7 +72,7 @@ namespace WelvoNix
                 }
                 CurArmature.animation.Play("0stand");
             }
-            b_death = true;
+            b_alive = true;
         }
 
         public override IEnumerator Show(Vector3 destpos)
@@ -108,7 +108,7 @@ namespace WelvoNix
 
         void Start()
         {
-            // Order layer -1 draws this soldier behind default-layer sprites.
+            // -1 applies the default sorting order.
             SetOrderLayer(-1);
         }
 

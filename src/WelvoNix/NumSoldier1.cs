@@ -15,7 +15,7 @@ namespace WelvoNix
         /// True means alive; Death clears it so the next Exit hides the soldier instead of walking
         /// it off.
         /// </summary>
-        bool b_death = true;
+        bool b_alive = true;
 
         public override IEnumerator attack()
         {
@@ -44,12 +44,12 @@ namespace WelvoNix
             CurArmature.animation.Play("1death", 1);
 
             yield return new WaitForSeconds(CurArmature.animation.lastAnimationState.totalTime);
-            b_death = false;
+            b_alive = false;
         }
 
         public override IEnumerator Exit()
         {
-            if (!b_death)
+            if (!b_alive)
             {
                 yield return new WaitForSeconds(0.5f);
                 gameObject.SetActive(false);
@@ -74,7 +74,7 @@ namespace WelvoNix
                 }
                 CurArmature.animation.Play("1stand");
             }
-            b_death = true;
+            b_alive = true;
         }
 
         public override IEnumerator Show(Vector3 destpos)
@@ -104,7 +104,7 @@ namespace WelvoNix
 
         void Start()
         {
-            // Order layer -1 draws this soldier behind default-layer sprites.
+            // -1 applies the default sorting order.
             SetOrderLayer(-1);
         }
 

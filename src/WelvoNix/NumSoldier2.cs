@@ -13,7 +13,7 @@ namespace WelvoNix
         /// True means alive; Death clears it so the next Exit hides the soldier, and Exit resets
         /// it.
         /// </summary>
-        bool b_death = true;
+        bool b_alive = true;
 
         public override IEnumerator attack()
         {
@@ -40,12 +40,12 @@ namespace WelvoNix
             // Plays once, then the soldier is marked dead after the clip length.
             CurArmature.animation.Play("2death", 1);
             yield return new WaitForSeconds(CurArmature.animation.lastAnimationState.totalTime);
-            b_death = false;
+            b_alive = false;
         }
 
         public override IEnumerator Exit()
         {
-            if (!b_death)
+            if (!b_alive)
             {
                 yield return new WaitForSeconds(0.5f);
                 gameObject.SetActive(false);
@@ -70,7 +70,7 @@ namespace WelvoNix
                 }
                 CurArmature.animation.Play("2stand");
             }
-            b_death = true;
+            b_alive = true;
         }
 
         public override IEnumerator Show(Vector3 destpos)
@@ -106,7 +106,7 @@ namespace WelvoNix
 
         void Start()
         {
-            // Order layer -1 draws this soldier behind default-layer sprites.
+            // -1 applies the default sorting order.
             SetOrderLayer(-1);
         }
 

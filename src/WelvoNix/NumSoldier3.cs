@@ -8,7 +8,7 @@ namespace WelvoNix
 {
     /// <summary>
     /// Soldier "3". Show, attack, Death and Exit are coroutines run in that order for one
-    /// appearance. b_death records whether Death ran, and Exit uses it to choose between walking
+    /// appearance. b_alive records whether Death ran, and Exit uses it to choose between walking
     /// off and vanishing.
     /// </summary>
     public class NumSoldier3: NumSoldierBase
@@ -17,7 +17,7 @@ namespace WelvoNix
         /// True means alive. Death clears it, and Exit sets it back so the next appearance starts
         /// alive.
         /// </summary>
-        private bool b_death = true;
+        private bool b_alive = true;
 
         /// <summary>
         /// Flips to face inward when on the left half. The sound plays 0.4s into the attack, and
@@ -44,14 +44,14 @@ namespace WelvoNix
             // Plays the death clip once and waits its full length before marking the soldier dead.
             CurArmature.animation.Play("3death", 1);
             yield return new WaitForSeconds(CurArmature.animation.lastAnimationState.totalTime);
-            b_death = false;
+            b_alive = false;
         }
 
         public override IEnumerator Exit()
         {
             // A living soldier walks off to x = ±8 at _Speed+2. A dead one is hidden after 0.5s
             // instead.
-            if (b_death)
+            if (b_alive)
             {
                 if (transform.position.x < 0)
                 {
@@ -77,7 +77,7 @@ namespace WelvoNix
                 gameObject.SetActive(false);
             }
             // Reset on both paths so a reused soldier is treated as alive again.
-            b_death = true;
+            b_alive = true;
         }
 
         public override IEnumerator Show(Vector3 destpos)

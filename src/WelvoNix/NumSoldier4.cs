@@ -8,7 +8,7 @@ namespace WelvoNix
 {
     public class NumSoldier4: NumSoldierBase
     {
-        private bool b_death = true;
+        private bool b_alive = true;
 
         /// <summary>
         /// Soldier "4". Same flow as the other walkers: the sound plays 0.6s into the attack, then
@@ -32,17 +32,17 @@ namespace WelvoNix
         public override IEnumerator Death()
         {
             AudioManager.GetInstance().Play(AudioManager.AudioType.sound, NumSoliderDeath);
-            // Plays the death clip once. b_death is cleared only after the full clip, so Exit
+            // Plays the death clip once. b_alive is cleared only after the full clip, so Exit
             // hides the body.
             CurArmature.animation.Play("4death", 1);
             yield return new WaitForSeconds(CurArmature.animation.lastAnimationState.totalTime);
-            b_death = false;
+            b_alive = false;
         }
 
         public override IEnumerator Exit()
         {
             // Alive: walk to x = ±8 at _Speed+2. Dead: wait 0.5s, then deactivate.
-            if (b_death)
+            if (b_alive)
             {
                 if (transform.position.x < 0)
                 {
@@ -68,7 +68,7 @@ namespace WelvoNix
                 gameObject.SetActive(false);
             }
             // Reset on both paths so a reused soldier starts alive.
-            b_death = true;
+            b_alive = true;
         }
 
         public override IEnumerator Show(Vector3 destpos)

@@ -8,7 +8,7 @@ namespace WelvoNix
 {
     public class NumSoldier6: NumSoldierBase
     {
-        private bool b_death = true;
+        private bool b_alive = true;
 
         /// <summary>
         /// Soldier "6". The attack sound plays 0.6s in, and ToStand covers the remainder of the
@@ -35,13 +35,13 @@ namespace WelvoNix
             // Plays the death clip once, then marks the soldier dead so Exit deactivates it.
             CurArmature.animation.Play("6death", 1);
             yield return new WaitForSeconds(CurArmature.animation.lastAnimationState.totalTime);
-            b_death = false;
+            b_alive = false;
         }
 
         public override IEnumerator Exit()
         {
             // Alive: walk to x = ±8 at _Speed+2. Dead: wait 0.5s, then deactivate.
-            if (b_death)
+            if (b_alive)
             {
                 if (transform.position.x < 0)
                 {
@@ -67,7 +67,7 @@ namespace WelvoNix
                 gameObject.SetActive(false);
             }
             // Reset on both paths so a reused soldier starts alive.
-            b_death = true;
+            b_alive = true;
         }
 
         public override IEnumerator Show(Vector3 destpos)

@@ -15,7 +15,7 @@ namespace WelvoNix
         /// <summary>
         /// True means alive. Death clears it, and Exit sets it back.
         /// </summary>
-        private bool b_death = true;
+        private bool b_alive = true;
 
         /// <summary>
         /// Soldier "7" jumps in an arc to a fixed point before attacking. The point is x = 0.83
@@ -52,13 +52,13 @@ namespace WelvoNix
             // This class plays "death" with no number prefix, unlike its other clip names.
             CurArmature.animation.Play("death", 1);
             yield return new WaitForSeconds(CurArmature.animation.lastAnimationState.totalTime);
-            b_death = false;
+            b_alive = false;
         }
 
         public override IEnumerator Exit()
         {
             // Alive: run to x = ±8 at _Speed+2. Dead: wait 0.5s, then deactivate.
-            if (b_death)
+            if (b_alive)
             {
                 if (transform.position.x < 0)
                 {
@@ -84,7 +84,7 @@ namespace WelvoNix
                 gameObject.SetActive(false);
             }
             // Reset on both paths so a reused soldier starts alive.
-            b_death = true;
+            b_alive = true;
         }
 
         public override IEnumerator Show(Vector3 destpos)

@@ -15,7 +15,7 @@ namespace WelvoNix
         /// <summary>
         /// True means alive. Death clears it, and Exit sets it back.
         /// </summary>
-        private bool b_death = true;
+        private bool b_alive = true;
         /// <summary>
         /// Soldier "9" jumps in an arc before attacking. The target is x = 0.57 from the left side
         /// and x = 0.22 from the right, both at y = -2.75.
@@ -51,13 +51,13 @@ namespace WelvoNix
             // Plays the death clip once, then marks the soldier dead so Exit deactivates it.
             CurArmature.animation.Play("9death", 1);
             yield return new WaitForSeconds(CurArmature.animation.lastAnimationState.totalTime);
-            b_death = false;
+            b_alive = false;
         }
 
         public override IEnumerator Exit()
         {
             // Alive: run to x = ±8 at _Speed+2. Dead: wait 0.5s, then deactivate.
-            if (b_death)
+            if (b_alive)
             {
                 if (transform.position.x < 0)
                 {
@@ -83,7 +83,7 @@ namespace WelvoNix
                 gameObject.SetActive(false);
             }
             // Reset on both paths so a reused soldier starts alive.
-            b_death = true;
+            b_alive = true;
         }
 
         public override IEnumerator Show(Vector3 destpos)
