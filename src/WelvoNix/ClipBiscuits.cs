@@ -216,9 +216,9 @@ namespace WelvoNix
             buttonVoice.PlayCurVoice(DicEnglishAudios[EnglishNames[englishWordIndex[CurenglishWordIndex]][0].ToString().ToUpper()]);
         }
 
-        IEnumerator ClickCrystal(GameObject gtmp)
+        IEnumerator ClickCrystal(GameObject crystal)
         {
-            yield return gtmp.GetComponent<CurCryStal>().Click();
+            yield return crystal.GetComponent<CurCryStal>().Click();
             // The unlock is saved only the first time, before returning to the ClassRoom scene.
             if (!SaveManager.GetInstance().PermanentData.LevelLock[buttonBack.CurSceneName])
             {

@@ -279,8 +279,8 @@ namespace WelvoNix{
 		private void ButtonVoiceFunc(){
 			buttonVoice.PlayCurVoice(DicLetterAudioClips [rightName]);
 		}
-		IEnumerator ClickCrystal(GameObject gtmp){
-			yield return gtmp.GetComponent<CurCryStal> ().Click ();
+		IEnumerator ClickCrystal(GameObject crystal){
+			yield return crystal.GetComponent<CurCryStal> ().Click ();
 			// The unlock is saved only the first time; replays go straight to the next scene.
 			if (!SaveManager.GetInstance().PermanentData.LevelLock[buttonBack.CurSceneName]) {
 				SaveManager.GetInstance().PermanentData.LevelLock[buttonBack.CurSceneName] = true;

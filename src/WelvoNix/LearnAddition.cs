@@ -151,11 +151,11 @@ namespace WelvoNix
             }
         }
         //点击水晶领取奖励
-        IEnumerator ClickCrystal(GameObject gtmp)
+        IEnumerator ClickCrystal(GameObject crystal)
         {
             // b_wait is cleared only after the crystal's Click coroutine ends. Until then the
             // final wait loop in UpdateView keeps the scene from loading the next lesson.
-            yield return gtmp.GetComponent<CurCryStal>().Click();
+            yield return crystal.GetComponent<CurCryStal>().Click();
             b_wait = false;
         }
         /// <summary>

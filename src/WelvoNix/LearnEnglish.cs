@@ -302,9 +302,9 @@ namespace WelvoNix
         /// After the crystal's click animation, sets this scene's LevelLock entry and saves only if
         /// it was not yet set, then loads the next scene.
         /// </summary>
-        IEnumerator ClickCrystal(GameObject gtmp)
+        IEnumerator ClickCrystal(GameObject crystal)
         {
-            yield return gtmp.GetComponent<CurCryStal>().Click();
+            yield return crystal.GetComponent<CurCryStal>().Click();
             if (!SaveManager.GetInstance().PermanentData.LevelLock[buttonBack.CurSceneName])
             {
                 SaveManager.GetInstance().PermanentData.LevelLock[buttonBack.CurSceneName] = true;

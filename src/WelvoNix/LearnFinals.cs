@@ -79,9 +79,9 @@ namespace WelvoNix
             ScenarioManager.GetInstance().LoadScene("LearnInitials");
         }
 
-        private IEnumerator ClickCrystal(GameObject gtmp)
+        private IEnumerator ClickCrystal(GameObject crystal)
         {
-            yield return gtmp.GetComponent<CurCryStal>().Click();
+            yield return crystal.GetComponent<CurCryStal>().Click();
             b_wait = false;
         }
 
@@ -166,18 +166,18 @@ namespace WelvoNix
             }
         }
 
-        private IEnumerator ClickResItem(GameObject gtmp)
+        private IEnumerator ClickResItem(GameObject resItem)
         {
             // Taps 1 to 3 start the voice without waiting, so their voices can overlap.
             if (iLearnFinalNum < 3)//前3次播放资源名字的发音
             {
-                StartCoroutine(gtmp.GetComponent<ResItemBase>().PlayLetterVoice());
+                StartCoroutine(resItem.GetComponent<ResItemBase>().PlayLetterVoice());
                 yield return null;
                 iLearnFinalNum++;
             }
             else if (iLearnFinalNum == 3)//第4次等发音播放完后结束
             {
-                yield return gtmp.GetComponent<ResItemBase>().PlayLetterVoice();
+                yield return resItem.GetComponent<ResItemBase>().PlayLetterVoice();
                 b_wait = false;
                 iLearnFinalNum = 0;
             }
@@ -225,9 +225,9 @@ namespace WelvoNix
                 // widening the array.
                 for (int j = 0; j < 4; j++)
                 {
-                    var gtmp = Instantiate(ResItems[iResItem]);
-                    gtmp.GetComponent<ResItemBase>().CreatFinal(FinalMap[CurFinalName], j);
-                    gtmp.transform.SetPositionXY(ResItemConeX[j], -5f);
+                    var resItem = Instantiate(ResItems[iResItem]);
+                    resItem.GetComponent<ResItemBase>().CreatFinal(FinalMap[CurFinalName], j);
+                    resItem.transform.SetPositionXY(ResItemConeX[j], -5f);
                 }
 
                 // Cycles through the item prefabs: with 3 prefabs the indices run 0,1,2,0,...

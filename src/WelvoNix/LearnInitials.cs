@@ -65,9 +65,9 @@ namespace WelvoNix
             ScenarioManager.GetInstance().LoadScene("MonkeyMountain");
         }
 
-        private IEnumerator ClickCrystal(GameObject gtmp)
+        private IEnumerator ClickCrystal(GameObject crystal)
         {
-            yield return gtmp.GetComponent<CurCryStal>().Click();
+            yield return crystal.GetComponent<CurCryStal>().Click();
             b_wait = false;
         }
 
@@ -149,10 +149,10 @@ namespace WelvoNix
             }
         }
 
-        private IEnumerator ClickResItem(GameObject gtmp)
+        private IEnumerator ClickResItem(GameObject resItem)
         {
             // Waits for the full voice so the round ends only when playback finishes.
-            yield return gtmp.GetComponent<ResItemBase>().PlayLetterVoice();
+            yield return resItem.GetComponent<ResItemBase>().PlayLetterVoice();
             b_wait = false;
             b_clickResitem = true;
         }
@@ -194,7 +194,7 @@ namespace WelvoNix
 
                 //产生一个资源
                 mask.SetActive(true);
-                var gtmp = Instantiate(ResItems[iResItem]);
+                var resItem = Instantiate(ResItems[iResItem]);
                 // Advances to the next prefab and wraps to 0 after the last, so successive rounds
                 // alternate item styles.
                 if (iResItem < ResItems.Length - 1)
@@ -202,8 +202,8 @@ namespace WelvoNix
                 else if (iResItem == ResItems.Length - 1)
                     iResItem = 0;
 
-                gtmp.GetComponent<ResItemBase>().CreatInitial(InitalMap[CurInitialName]);
-                gtmp.transform.SetPositionXY(0f, -1f);
+                resItem.GetComponent<ResItemBase>().CreatInitial(InitalMap[CurInitialName]);
+                resItem.transform.SetPositionXY(0f, -1f);
 
                 b_wait = true;
                 while (b_wait)

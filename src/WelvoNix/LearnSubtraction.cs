@@ -209,9 +209,9 @@ namespace WelvoNix
             }
         }
 
-        IEnumerator ClickCrystal(GameObject gtmp)
+        IEnumerator ClickCrystal(GameObject crystal)
         {
-            yield return gtmp.GetComponent<CurCryStal>().Click();
+            yield return crystal.GetComponent<CurCryStal>().Click();
             b_wait = false;
         }
 

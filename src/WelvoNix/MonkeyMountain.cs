@@ -448,9 +448,9 @@ namespace WelvoNix
             buttonVoice.PlayCurVoice(ButtonVoiceAudio_CurClip);
         }
 
-        IEnumerator ClickCrystal(GameObject gtmp)
+        IEnumerator ClickCrystal(GameObject crystal)
         {
-            yield return gtmp.GetComponent<CurCryStal>().Click();
+            yield return crystal.GetComponent<CurCryStal>().Click();
             b_wait = false;
         }
     }

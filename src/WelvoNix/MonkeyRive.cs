@@ -443,9 +443,9 @@ namespace WelvoNix
             buttonVoice.PlayCurVoice(LeafPoss[ibout].GetChild(ileaf).GetChild(0).GetComponent<leaf>().CurVoice);
         }
 
-        IEnumerator ClickCrystal(GameObject gtmp)
+        IEnumerator ClickCrystal(GameObject crystal)
         {
-            yield return gtmp.GetComponent<CurCryStal>().Click();
+            yield return crystal.GetComponent<CurCryStal>().Click();
             b_wait = false;
         }
 

@@ -11,25 +11,25 @@ namespace WelvoNix
             // The letter holder is scaled by name length: a three-character final uses curScale3,
             // anything else curScale2.
             curletter.SetLocalScaleXY(_final.name.Length == 3 ? curScale3 : curScale2, _final.name.Length == 3 ? curScale3 : curScale2);
-            var gtmp = Instantiate(_final);
-            gtmp.GetComponent<Finals>().SetTone(_tone);
+            var finalCopy = Instantiate(_final);
+            finalCopy.GetComponent<Finals>().SetTone(_tone);
             // CurToneVoice is indexed by tone, so _tone must be a valid index into that array.
-            CurClip = gtmp.GetComponent<Finals>().CurToneVoice[_tone];
-            CurLetterName = gtmp.GetComponent<Finals>().curname;
-            gtmp.transform.SetParent(curletter);
-            gtmp.transform.SetLocalScaleXY(1, 1);
-            gtmp.transform.SetLocalPositionXY(0, 0);
-            gtmp.transform.SetLocalPositionZ(0);
+            CurClip = finalCopy.GetComponent<Finals>().CurToneVoice[_tone];
+            CurLetterName = finalCopy.GetComponent<Finals>().curname;
+            finalCopy.transform.SetParent(curletter);
+            finalCopy.transform.SetLocalScaleXY(1, 1);
+            finalCopy.transform.SetLocalPositionXY(0, 0);
+            finalCopy.transform.SetLocalPositionZ(0);
         }
         public override void CreatInitial(GameObject initial)
         {
-            var gtmp = Instantiate(initial);
-            CurClip = gtmp.GetComponent<Initials>().CurToneVoice;
-            CurLetterName = gtmp.GetComponent<Initials>().curname;
-            gtmp.transform.SetParent(curletter);
-            gtmp.transform.SetLocalScaleXY(1, 1);
-            gtmp.transform.SetLocalPositionXY(0, 0);
-            gtmp.transform.SetLocalPositionZ(0);
+            var initialCopy = Instantiate(initial);
+            CurClip = initialCopy.GetComponent<Initials>().CurToneVoice;
+            CurLetterName = initialCopy.GetComponent<Initials>().curname;
+            initialCopy.transform.SetParent(curletter);
+            initialCopy.transform.SetLocalScaleXY(1, 1);
+            initialCopy.transform.SetLocalPositionXY(0, 0);
+            initialCopy.transform.SetLocalPositionZ(0);
         }
         public override IEnumerator PlayLetterVoice()
         {

@@ -20,7 +20,7 @@ namespace WelvoNix
         private float[] offx = { 0, -1.91f, 0.14f, 2.08f };
         private float[] offy = { 1.85f, 0.26f, -1.53f, 0.21f };
         public Vector3 firstPoss;
-        public void CreatFinals(GameObject _fainl)
+        public void CreatFinals(GameObject _final)
         {
             gameObject.SetActive(true);
             GetComponent<BoxCollider2D>().enabled = true;
@@ -29,30 +29,31 @@ namespace WelvoNix
             loopmoveSelf = gameObject.AddComponent<LoopMoveSelf>();
             loopmoveSelf.moveSpeed = 0.2f;
             loopmoveSelf.range = 0.3f;
-            var gtmp = Instantiate(_fainl);
+            var finalCopy = Instantiate(_final);
             // The "0" suffix matches the names the tone copies get later, such as the final's name
             // plus 1.
-            MyExtension.ReName(gtmp, _fainl.name + 0);
+            MyExtension.ReName(finalCopy, _final.name + 0);
             // Sorting order 8 is shared by all tone copies so they draw the same way.
-            gtmp.GetComponent<Finals>().SetSortingOrder(8);
-            CurPyName = gtmp.GetComponent<Finals>().curname;
-            curVoices = gtmp.GetComponent<Finals>().CurToneVoice;
-            gtmp.transform.SetParent(creatpos);
-            gtmp.transform.SetLocalScaleXY(1, 1);
-            gtmp.transform.SetLocalPositionXY(0, 0);
-            gtmp.transform.SetLocalPositionZ(0);
+            finalCopy.GetComponent<Finals>().SetSortingOrder(8);
+            CurPyName = finalCopy.GetComponent<Finals>().curname;
+            curVoices = finalCopy.GetComponent<Finals>().CurToneVoice;
+            finalCopy.transform.SetParent(creatpos);
+            finalCopy.transform.SetLocalScaleXY(1, 1);
+            finalCopy.transform.SetLocalPositionXY(0, 0);
+            finalCopy.transform.SetLocalPositionZ(0);
         }
         /// <summary>
-        /// When d is false the stone stays in place and active, and only its letters are cleared.
+        /// When b_sink is false the stone stays in place and active, and only its letters are
+        /// cleared.
         /// </summary>
-        public IEnumerator DestroyStoneOptions(bool d = true)
+        public IEnumerator DestroyStoneOptions(bool b_sink = true)
         {
             if (loopmoveSelf != null)
             {
                 Destroy(loopmoveSelf);
             }
             loopmoveSelf = null;
-            if (d)
+            if (b_sink)
             {
                 yield return MyExtension.MoveTo(transform, new Vector3(transform.position.x, -5f, 0), 10);
             }
@@ -63,7 +64,7 @@ namespace WelvoNix
                 Destroy(creatpos.GetChild(0).gameObject);
                 yield return null;
             }
-            if (d)
+            if (b_sink)
             {
                 gameObject.SetActive(false);
             }
@@ -86,7 +87,7 @@ namespace WelvoNix
             transform.position = new Vector3(transform.position.x, -5f, 0);
             yield return MyExtension.SetColorAlphaTo(GetComponent<SpriteRenderer>(), 1, 0.4f);
         }
-        public IEnumerator ShowFinalTone(GameObject _fainl, Vector3 pos)
+        public IEnumerator ShowFinalTone(GameObject _final, Vector3 pos)
         {
             // The stone can't be tapped while the tones fan out.
             GetComponent<BoxCollider2D>().enabled = false;
@@ -102,28 +103,28 @@ namespace WelvoNix
             {
                 if (i == 0)
                 {
-                    var tmp = creatpos.GetChild(i);
-                    tmp.SetLocalPositionXY(offx[i], offy[i]);
-                    curVoiceName[i] = tmp.name;
-                    tmp.GetComponent<Finals>().SetTone(i);
-                    tmp.GetComponent<Finals>().SetBox(true);
-                    var loopmove = tmp.gameObject.AddComponent<LoopMoveSelf>();
+                    var finalCopy = creatpos.GetChild(i);
+                    finalCopy.SetLocalPositionXY(offx[i], offy[i]);
+                    curVoiceName[i] = finalCopy.name;
+                    finalCopy.GetComponent<Finals>().SetTone(i);
+                    finalCopy.GetComponent<Finals>().SetBox(true);
+                    var loopmove = finalCopy.gameObject.AddComponent<LoopMoveSelf>();
                     loopmove.moveSpeed = 0.2f;
                     loopmove.range = 0.3f;
                 }
                 else
                 {
-                    var gtmp = Instantiate(_fainl);
-                    MyExtension.ReName(gtmp, _fainl.name + i);
-                    curVoiceName[i] = gtmp.name;
-                    gtmp.GetComponent<Finals>().SetSortingOrder(8);
-                    gtmp.GetComponent<Finals>().SetTone(i);
-                    gtmp.transform.SetParent(creatpos);
-                    gtmp.transform.SetLocalPositionXY(offx[i], offy[i]);
-                    gtmp.transform.SetLocalScaleXY(1, 1);
-                    gtmp.transform.SetLocalPositionZ(0);
-                    gtmp.GetComponent<Finals>().SetBox(true);
-                    var CurloopmoveSelf = gtmp.AddComponent<LoopMoveSelf>();
+                    var finalCopy = Instantiate(_final);
+                    MyExtension.ReName(finalCopy, _final.name + i);
+                    curVoiceName[i] = finalCopy.name;
+                    finalCopy.GetComponent<Finals>().SetSortingOrder(8);
+                    finalCopy.GetComponent<Finals>().SetTone(i);
+                    finalCopy.transform.SetParent(creatpos);
+                    finalCopy.transform.SetLocalPositionXY(offx[i], offy[i]);
+                    finalCopy.transform.SetLocalScaleXY(1, 1);
+                    finalCopy.transform.SetLocalPositionZ(0);
+                    finalCopy.GetComponent<Finals>().SetBox(true);
+                    var CurloopmoveSelf = finalCopy.AddComponent<LoopMoveSelf>();
                     CurloopmoveSelf.moveSpeed = 0.2f;
                     CurloopmoveSelf.range = 0.3f;
                     // The short pause makes the tone copies appear one after another.

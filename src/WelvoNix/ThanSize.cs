@@ -196,10 +196,10 @@ namespace WelvoNix{
 		/// 玩家点击水晶
 		/// </summary>
 		/// <returns>返回用于点击水晶会车的函数.</returns>
-		/// <param name="gtmp">Gtmp.</param>
-		IEnumerator ClickCrystal(GameObject gtmp)
+		/// <param name="crystal">The tapped crystal.</param>
+		IEnumerator ClickCrystal(GameObject crystal)
 		{
-			yield return gtmp.GetComponent<CurCryStal>().Click();
+			yield return crystal.GetComponent<CurCryStal>().Click();
 			b_wait = false;
 		}
 		IEnumerator thanSizeUpdate()
