@@ -464,8 +464,7 @@ namespace BranoNex
         static private Vector2 Getmouspos()
         {
             Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            Vector2 pos2 = new Vector2(pos.x, pos.y);
-            return pos2;
+            return new Vector2(pos.x, pos.y);
         }
 
         /// <summary>

@@ -291,7 +291,7 @@ namespace WelvoNix
                             // iChoiceId runs from 1 to 3, while the sprite arrays are zero-based,
                             // so one is subtracted.
                             Button_bookCloseing.GetComponent<Image>().sprite = BookCloseingSprites[iChoiceId - 1];
-                            BookCloseingText.text = "数  学"; ;
+                            BookCloseingText.text = "数  学";
                             StartCoroutine(MaskAnimatorShowIng());
                             break;
                         case "LearnFinals":

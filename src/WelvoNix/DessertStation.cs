@@ -106,7 +106,7 @@ namespace WelvoNix{
 				rightName = letterNames [letterNameIndex [UnityEngine.Random.Range (0,letterNameIndex.Length)]];
 				Debug.Log ("RightName:" + rightName);
 				AudioManager.GetInstance ().Play(AudioManager.AudioType.Voice,DicLetterAudioClips[rightName]);
-				buttonVoice.AddListenerFun (new UnityEngine.Events.UnityAction(ButtonVoiceFunc));
+				buttonVoice.AddListenerFun (ButtonVoiceFunc);
 				b_wait = true;
 				// Waits until a container's Click clears B_wait, which also sets CurDessert.
 				while (b_wait) {
@@ -124,7 +124,7 @@ namespace WelvoNix{
 					// Skip is offered only after the first right answer, and only for a level
 					// already unlocked.
 					if (curviewNum == 1 && SaveManager.GetInstance().PermanentData.LevelLock[buttonBack.CurSceneName]){
-						buttonSkip.AddListenerFun (new UnityEngine.Events.UnityAction (ButtonSkipFuc));
+						buttonSkip.AddListenerFun (ButtonSkipFuc);
 					}
 				} else {
 					yield return CurDessert.DontCreatCream ();
@@ -156,7 +156,7 @@ namespace WelvoNix{
 				rightName = letterNames [letterNameIndex [UnityEngine.Random.Range (0,letterNameIndex.Length)]];
 				Debug.Log ("RightName:" + rightName);
 				AudioManager.GetInstance ().Play(AudioManager.AudioType.Voice,DicLetterAudioClips[rightName]);
-				buttonVoice.AddListenerFun (new UnityEngine.Events.UnityAction(ButtonVoiceFunc));
+				buttonVoice.AddListenerFun (ButtonVoiceFunc);
 				b_wait = true;
 				while (b_wait) {
 					yield return null;}
@@ -207,7 +207,7 @@ namespace WelvoNix{
 				rightName = letterNames [letterNameIndex [UnityEngine.Random.Range (0,letterNameIndex.Length )]];
 				Debug.Log ("RightName:" + rightName);
 				AudioManager.GetInstance ().Play(AudioManager.AudioType.Voice,DicLetterAudioClips[rightName]);
-				buttonVoice.AddListenerFun (new UnityEngine.Events.UnityAction(ButtonVoiceFunc));
+				buttonVoice.AddListenerFun (ButtonVoiceFunc);
 				b_wait = true;
 				while (b_wait) {
 					yield return null;}
@@ -241,8 +241,7 @@ namespace WelvoNix{
 					buttonBack.RemoveListenerFun();
 					AudioManager.GetInstance ().Play (AudioManager.AudioType.Voice, dogVoice40);
 					yield return new WaitForSeconds (dogVoice40.length);
-					CurCryStal curcry = Instantiate<GameObject> (CurcrystalPrefab).GetComponent<CurCryStal>();
-					curcry.SetSortingOrder(700);
+					Instantiate (CurcrystalPrefab).GetComponent<CurCryStal>().SetSortingOrder(700);
 					yield return new WaitForSeconds (1f);
 					if (b_dogvoice19) {
 						b_dogvoice19 = false;

@@ -27,7 +27,7 @@ namespace WelvoNix{
 			CurButton.onClick.AddListener (ButtonClickFuc);
 			// Set in Awake, so learnEnglishpanel1 must be assigned in the Inspector before the
 			// object wakes.
-			PanelAction =new Action<bool>(learnEnglishpanel1.SetpanelFuc1);
+			PanelAction =learnEnglishpanel1.SetpanelFuc1;
 		}
 		public virtual void ButtonClickFuc ()
 		{

@@ -139,7 +139,6 @@ namespace WelvoNix
         {
             gameObject.SetActive(_active);
         }
-        private static Dictionary<string, int> hg;
     }
 
 }

@@ -439,7 +439,7 @@ namespace WelvoNix
             // card uses SquirrelPoorNum.
             SquirrelPoorNum = SquirrelMinuendNum - SuqirrelReductionNum;
             // Distinct random child indices in 0..minuend-1, one per pinecone taken.
-            int[] Curindex = Curindex = BranoNex.MyExtension.GetRandoms(SuqirrelReductionNum, 0, SquirrelMinuendNum);
+            int[] Curindex = BranoNex.MyExtension.GetRandoms(SuqirrelReductionNum, 0, SquirrelMinuendNum);
             Debug.Log("Curindex:" + Curindex.Length);
             for (int i = 0; i < SuqirrelReductionNum; i++)
             {
@@ -507,7 +507,7 @@ namespace WelvoNix
             }
 
             MousePoorNum = MouseMinuendNum - MouseReductionNum;
-            int[] Curindex = Curindex = BranoNex.MyExtension.GetRandoms(MouseReductionNum, 0, MouseMinuendNum);
+            int[] Curindex = BranoNex.MyExtension.GetRandoms(MouseReductionNum, 0, MouseMinuendNum);
             for (int i = 0; i < MouseReductionNum; i++)
             {
                 MouseArmature.animation.Play("run");
