@@ -28,8 +28,8 @@ public class Extend_App
             try
             {
                 AndroidJavaObject pm = GetPackageManager();
-                var Pm = new AndroidJavaClass("android/app/ApplicationPackageManager");
-                AndroidJavaObject packageInfo = pm.Call<AndroidJavaObject>("getPackageInfo", packageName, Pm.GetStatic<int>("GET_ACTIVITIES"));
+                var packageManagerClass = new AndroidJavaClass("android/app/ApplicationPackageManager");
+                AndroidJavaObject packageInfo = pm.Call<AndroidJavaObject>("getPackageInfo", packageName, packageManagerClass.GetStatic<int>("GET_ACTIVITIES"));
                 if (packageInfo != null)
                 {
                     return true;
@@ -61,9 +61,8 @@ public class Extend_App
         {
             //打开应用
             AndroidJavaObject currentActivity = GetCurrentActivity();
-            AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent");
             AndroidJavaObject pm = GetPackageManager();
-            intent = pm.Call<AndroidJavaObject>("getLaunchIntentForPackage", packageName);
+            AndroidJavaObject intent = pm.Call<AndroidJavaObject>("getLaunchIntentForPackage", packageName);
             currentActivity.Call("startActivity", intent);
         }
         catch
@@ -86,12 +85,12 @@ public class Extend_App
         {
             //商店
             AndroidJavaObject currentActivity = GetCurrentActivity();
-            AndroidJavaClass jc2 = new AndroidJavaClass("android.net.Uri");
-            AndroidJavaObject AJO = jc2.CallStatic<AndroidJavaObject>("parse", "market://details?id=" + packageName);
+            AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+            AndroidJavaObject uri = uriClass.CallStatic<AndroidJavaObject>("parse", "market://details?id=" + packageName);
             AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
-            object[] param = new object[2] { intentClass.GetStatic<string>("ACTION_VIEW"), AJO };
-            var obj1 = new AndroidJavaObject("android.content.Intent", param);
-            currentActivity.Call("startActivity", obj1);
+            object[] param = new object[2] { intentClass.GetStatic<string>("ACTION_VIEW"), uri };
+            var intent = new AndroidJavaObject("android.content.Intent", param);
+            currentActivity.Call("startActivity", intent);
         }
         catch
         {
@@ -113,13 +112,13 @@ public class Extend_App
         {
             //链接
             AndroidJavaObject currentActivity = GetCurrentActivity();
-            AndroidJavaClass jc = new AndroidJavaClass("android.net.Uri");
-            AndroidJavaObject AJO1 = jc.CallStatic<AndroidJavaObject>("parse", url);
+            AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+            AndroidJavaObject uri = uriClass.CallStatic<AndroidJavaObject>("parse", url);
             AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
-            object[] param = new object[2] { intentClass.GetStatic<string>("ACTION_VIEW"), AJO1 };
-            var obj1 = new AndroidJavaObject("android.content.Intent", param);
-            obj1.Call<AndroidJavaObject>("addCategory", intentClass.GetStatic<string>("CATEGORY_BROWSABLE"));
-            currentActivity.Call("startActivity", obj1);
+            object[] param = new object[2] { intentClass.GetStatic<string>("ACTION_VIEW"), uri };
+            var intent = new AndroidJavaObject("android.content.Intent", param);
+            intent.Call<AndroidJavaObject>("addCategory", intentClass.GetStatic<string>("CATEGORY_BROWSABLE"));
+            currentActivity.Call("startActivity", intent);
         }
         catch
         {

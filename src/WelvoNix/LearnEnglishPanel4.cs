@@ -11,7 +11,7 @@ namespace WelvoNix
     /// </summary>
     public class LearnEnglishPanel4 : MonoBehaviour
     {
-        private bool b_index = true;
+        private bool b_bigLetter = true;
         public string CurLetterName;
         public ButtonItem[] buttonItems;
         private int[] rightindex;
@@ -68,18 +68,18 @@ namespace WelvoNix
                 // Every index in rightindex gets the right letter, whatever the shuffled order.
                 if (System.Array.IndexOf(rightindex, Allindex[i]) >= 0)
                 {
-                    // b_index lives across calls, so right answers alternate between big sprites
+                    // b_bigLetter lives across calls, so right answers alternate between big sprites
                     // at 0.7 scale and small sprites at 0.8.
-                    if (b_index)
+                    if (b_bigLetter)
                     {
                         buttonItems[Allindex[i]].CurImage.sprite = LearnEnglish.Instance.DicBigLetterSprites[CurLetterName];
-                        b_index = false;
+                        b_bigLetter = false;
                         MyExtension.SetLocalScaleXY(buttonItems[Allindex[i]].transform.parent, 0.7f, 0.7f);
                     }
                     else
                     {
                         buttonItems[Allindex[i]].CurImage.sprite = LearnEnglish.Instance.DicSmallLetterSprites[CurLetterName];
-                        b_index = true;
+                        b_bigLetter = true;
                         MyExtension.SetLocalScaleXY(buttonItems[Allindex[i]].transform.parent, 0.8f, 0.8f);
                     }
                     buttonItems[Allindex[i]].CurText.text = CurLetterName;
