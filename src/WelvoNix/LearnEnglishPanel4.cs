@@ -68,8 +68,8 @@ namespace WelvoNix
                 // Every index in rightindex gets the right letter, whatever the shuffled order.
                 if (System.Array.IndexOf(rightindex, Allindex[i]) >= 0)
                 {
-                    // b_bigLetter lives across calls, so right answers alternate between big sprites
-                    // at 0.7 scale and small sprites at 0.8.
+                    // b_bigLetter lives across calls, so right answers alternate between big
+                    // sprites at 0.7 scale and small sprites at 0.8.
                     if (b_bigLetter)
                     {
                         buttonItems[Allindex[i]].CurImage.sprite = LearnEnglish.Instance.DicBigLetterSprites[CurLetterName];
